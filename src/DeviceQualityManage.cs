@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class DeviceQualityManage : MonoBehaviour {
+
+    /// <summary>
+    /// Intentionally empty.
+    /// </summary>
+    void Start()
+    {
+
+    }
+
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+namespace IAP
+{
+    public class IAPRestoreBase : MonoBehaviour
+    {
+        protected virtual void Awake()
+        {
+            Debug.Log("Restore supported on this platform.");
+            gameObject.SetActive(IAPInitialize.IsReady);
+            IAPInitialize.OnReady += OnReady;
+        }
+        protected virtual void Destory()
+        {
+            IAPInitialize.OnReady -= OnReady;
+        }
+        protected virtual void OnReady()
+        {
+            gameObject.SetActive(true);
+        }
+        public bool Restore()
+        {
+            return IAPInitialize.Restore();
+        }
+    }
+}

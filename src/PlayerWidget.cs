@@ -1,0 +1,24 @@
+using UnityEngine;
+/// <summary>
+/// Name entry field that writes every edit straight to GameController.PlayerName.
+/// </summary>
+public class PlayerWidget : MonoBehaviour
+{
+    public UIInput PlayerNameInput;
+    void Start()
+    {
+        // Falls back to a UIInput on the same object when none is assigned.
+        if (PlayerNameInput == null) PlayerNameInput = GetComponent<UIInput>();
+         EventDelegate.Add(PlayerNameInput.onChange, PlayrNameOnChange);
+
+    }
+    void OnEnable()
+    {
+        string playName = GameController.PlayerName;
+        PlayerNameInput.value = playName;
+    }
+    void PlayrNameOnChange()
+    {
+        GameController.PlayerName = PlayerNameInput.value;
+    }
+}
