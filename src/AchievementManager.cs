@@ -220,4 +220,9 @@ public enum AchievementType
 	/// 枪支数
 	/// </summary>
 	GunsCount,    
+
+	/// <summary>
+	/// 枪支达到满级
+	/// </summary>
+	GunXReachesTheTopLevel,
 }

@@ -485,7 +485,7 @@ public class ChooseGunUIState : UIState
     {
         // The diamond price is derived from the coin price, so both currencies follow the same gun
         // price.
-        int diamonds = UserDocument.ConverCashToDiamond(gun.Price);
+        int diamonds = GameController.ConverCashToDiamond(gun.Price);
         UIMessage.ShowConform(string.Format(Localization.Get("PurchaseGunWithDiamonsConfrom"), diamonds, Localization.Get(gun.ID)), (obj) =>
         {
             if (obj == UIMessage.ConformEnum.Confrom)

@@ -141,6 +141,12 @@ public static class GameController
         return true;
     }
 
+    /// <summary>Diamonds worth the given coins: one diamond for every 100 coins, rounded up.</summary>
+    public static int ConverCashToDiamond(int cash)
+    {
+        return (cash + 99) / 100;
+    }
+
     public static bool PlusOrMinusPlayerDiamond(int arg)
     {
         if (arg < 0 && (long)PlayerDiamond + arg < 0)

@@ -42,7 +42,7 @@ public class GunUIItem : AbstractUIItem
 
             if (tulletModel != null)
             {
-                DiamondPrice.text = string.Format("{0:N0}", UserDocument.ConverCashToDiamond(tulletModel.Price));
+                DiamondPrice.text = string.Format("{0:N0}", GameController.ConverCashToDiamond(tulletModel.Price));
 
                 CheckedToggle.value = tulletModel.IsEquiped;
 

@@ -57,13 +57,13 @@ public class GunsUIController : MonoBehaviour {
 		}
 	}
 
-	private MainMenuUIController controller;
+	private UIController controller;
 
 	public UILabel ItemDescription;
 	UIScrollView scrollView;
 
 	void Awake(){
-		controller = transform.root.GetComponent<MainMenuUIController>();
+		controller = transform.root.GetComponent<UIController>();
 		
 		gridTransfrom = gunsGrid.transform;
 		scrollView = NGUITools.FindInParents<UIScrollView>(gridTransfrom);
@@ -320,7 +320,7 @@ public class GunsUIController : MonoBehaviour {
 	
 	public void PurchaseWithDiamonds(GunModel gun, GunUIItem uiItem){
 		// The diamond price comes from the coin price, so both always follow the same Price.
-		int diamonds = UserDocument.ConverCashToDiamond(gun.Price);
+		int diamonds = GameController.ConverCashToDiamond(gun.Price);
 		UIMessage.ShowConform(string.Format(Localization.Get("PurchaseGunWithDiamonsConfrom"), diamonds, Localization.Get(gun.ID)), delegate(UIMessage.ConformEnum obj) {
 			if(obj ==  UIMessage.ConformEnum.Yes){
 				bool succed = GameController.PlusOrMinusPlayerDiamond(-diamonds);

@@ -1,5 +1,3 @@
-using GameDataEditor;
-using SgLib;
 using UnityEngine;
 
 public class MapUIState:UIState

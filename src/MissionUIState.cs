@@ -1,7 +1,4 @@
-using GameDataEditor;
 using UnityEngine;
-using CBG.SpriteExpansions;
-using SgLib;
 
 public class MissionUIState : UIState {
 

@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using LitJson;
+using UnityEngine;
+
+/// <summary>
+/// Key/value store grouped by index; each index is kept as one JSON file under persistentDataPath
+/// and written by Save or SaveAll.
+/// </summary>
+public static class xDataPrefs
+{
+    const string DefaultIndex = "Default";
+    static Dictionary<string, Dictionary<string, string>> indexes = new Dictionary<string, Dictionary<string, string>>();
+
+    static string PathOf(string index)
+    {
+        return Path.Combine(Application.persistentDataPath, index + ".json");
+    }
+
+    static Dictionary<string, string> Load(string index)
+    {
+        Dictionary<string, string> values;
+        if (!indexes.TryGetValue(index, out values))
+        {
+            string file = PathOf(index);
+            values = File.Exists(file) ? JsonMapper.ToObject<Dictionary<string, string>>(File.ReadAllText(file)) : null;
+            indexes[index] = values = values ?? new Dictionary<string, string>();
+        }
+        return values;
+    }
+
+    public static T Get<T>(string index, string key)
+    {
+        return Get<T>(index, key, default(T));
+    }
+
+    public static T Get<T>(string key, T defaultValue)
+    {
+        return Get<T>(DefaultIndex, key, defaultValue);
+    }
+
+    public static T Get<T>(string index, string key, T defaultValue)
+    {
+        string text;
+        if (!Load(index).TryGetValue(key, out text))
+        {
+            return defaultValue;
+        }
+        if (typeof(T) == typeof(DateTime))
+        {
+            return (T)(object)DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+        }
+        return (T)Convert.ChangeType(text, typeof(T), CultureInfo.InvariantCulture);
+    }
+
+    public static void Set<T>(string key, T value)
+    {
+        Set(DefaultIndex, key, value);
+    }
+
+    public static void Set<T>(string index, string key, T value)
+    {
+        Load(index)[key] = value is DateTime ? ((DateTime)(object)value).ToString("o", CultureInfo.InvariantCulture)
+            : Convert.ToString(value, CultureInfo.InvariantCulture);
+    }
+
+    public static void Save(string index)
+    {
+        Directory.CreateDirectory(Application.persistentDataPath);
+        File.WriteAllText(PathOf(index), JsonMapper.ToJson(Load(index)));
+    }
+
+    public static void SaveAll()
+    {
+        foreach (var index in new List<string>(indexes.Keys))
+        {
+            Save(index);
+        }
+    }
+
+    /// <summary>Forgets the values read so far, so the next Get reads the files again.</summary>
+    public static void Reload()
+    {
+        indexes.Clear();
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the game's banner-ad service (AdManager, global namespace), written for this
+// project: a plain local stand-in, not the vendor's code. It only keeps whether the banner is shown.
+using UnityEngine;
+
+public class AdManager : MonoBehaviour
+{
+    public static AdManager instance;
+    public bool shown;
+
+    void Awake() { instance = this; }
+
+    public void show() { shown = true; Debug.Log("[Ads] banner shown"); }
+    public void hide() { shown = false; Debug.Log("[Ads] banner hidden"); }
+}

@@ -1,0 +1,88 @@
+// Stand-in for NGUI's EventDelegate: a list entry holding a callback, with one-shot entries.
+using System.Collections.Generic;
+
+public class EventDelegate
+{
+    public delegate void Callback();
+
+    public Callback callback;
+    public bool oneShot;
+
+    public EventDelegate() { }
+    public EventDelegate(Callback call) { callback = call; }
+
+    public bool isValid { get { return callback != null; } }
+
+    public bool Execute()
+    {
+        if (callback == null) return false;
+        callback();
+        return true;
+    }
+
+    public override string ToString() { return callback == null ? "(empty)" : callback.Method.Name; }
+
+    // Clears the list, then adds the callback.
+    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
+    {
+        if (list == null) return null;
+        list.Clear();
+        if (callback == null) return null;
+        EventDelegate del = new EventDelegate(callback);
+        list.Add(del);
+        return del;
+    }
+
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
+
+    // Adds the callback unless the same callback is already there (then only oneShot is updated).
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
+    {
+        if (list == null || callback == null) return null;
+        foreach (EventDelegate d in list)
+            if (d != null && Equals(d.callback, callback)) { d.oneShot = oneShot; return d; }
+        EventDelegate del = new EventDelegate(callback);
+        del.oneShot = oneShot;
+        list.Add(del);
+        return del;
+    }
+
+    public static void Add(List<EventDelegate> list, EventDelegate ev) { Add(list, ev, ev != null && ev.oneShot); }
+
+    public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
+    {
+        if (list == null || ev == null || ev.callback == null) return;
+        EventDelegate added = Add(list, ev.callback, oneShot);
+        if (added != null) added.oneShot = oneShot;
+    }
+
+    public static bool Remove(List<EventDelegate> list, Callback callback)
+    {
+        if (list == null) return false;
+        for (int i = 0; i < list.Count; i++)
+            if (list[i] != null && Equals(list[i].callback, callback)) { list.RemoveAt(i); return true; }
+        return false;
+    }
+
+    public static bool Remove(List<EventDelegate> list, EventDelegate ev) { return list != null && list.Remove(ev); }
+
+    // Runs every entry of a copy of the list; one-shot entries are removed after they ran.
+    public static void Execute(List<EventDelegate> list)
+    {
+        if (list == null || list.Count == 0) return;
+        EventDelegate[] copy = list.ToArray();
+        foreach (EventDelegate del in copy)
+        {
+            if (del == null) continue;
+            if (del.oneShot) list.Remove(del);
+            del.Execute();
+        }
+    }
+
+    public static bool IsValid(List<EventDelegate> list)
+    {
+        if (list == null) return false;
+        foreach (EventDelegate d in list) if (d != null && d.isValid) return true;
+        return false;
+    }
+}
