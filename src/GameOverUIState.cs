@@ -1,0 +1,4 @@
+/// <summary>The result of a game.</summary>
+public class GameOverUIState : UIState
+{
+}

@@ -1,0 +1,4 @@
+/// <summary>The in-game screen.</summary>
+public class GamingUIState : UIState
+{
+}

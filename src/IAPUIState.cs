@@ -1,0 +1,4 @@
+/// <summary>The store, opened over the current screen.</summary>
+public class IAPUIState : UIState
+{
+}
