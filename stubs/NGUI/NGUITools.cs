@@ -85,16 +85,6 @@ public static class NGUIMath
         velocity = velocity * keep;
         return moved;
     }
-
-    public static Vector3 SpringDampen(ref Vector3 velocity, float strength, float deltaTime)
-    {
-        if (deltaTime > 1f) deltaTime = 1f;
-        if (strength <= 0f) return velocity * deltaTime;
-        float keep = (float)System.Math.Exp(-strength * deltaTime);
-        Vector3 moved = velocity * ((1f - keep) / strength);
-        velocity = velocity * keep;
-        return moved;
-    }
 }
 
 // Time that ignores Time.timeScale.
