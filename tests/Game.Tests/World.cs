@@ -37,6 +37,13 @@ static class World
         if (first)
         {
             initial = new Dictionary<FieldInfo, object>();
+            foreach (var type in typeof(GameController).Assembly.GetTypes())
+            {
+                if (!type.ContainsGenericParameters)
+                {
+                    System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                }
+            }
         }
         foreach (var type in typeof(GameController).Assembly.GetTypes())
         {
