@@ -46,12 +46,17 @@ public class MissionManager : MonoBehaviour
         }
     }
 
-    /// <summary>Puts the map's next mission in the slot of m and returns it.</summary>
+    /// <summary>Puts the map's next mission not shown in the slot of m and returns it.</summary>
     MissionModel Next(MissionModel m)
     {
         var all = MissionsOf(m.Map);
-        int slot = this[m.Map].IndexOf(m);
+        var shown = this[m.Map];
+        int slot = shown.IndexOf(m);
         int next = xDataPrefs.Get<int>("Missions", m.Map + "Next", MapMissionsCount) % all.Count;
+        while (shown.Contains(all[next]))
+        {
+            next = (next + 1) % all.Count;
+        }
         xDataPrefs.Set("Missions", m.Map + "Next", next + 1);
         xDataPrefs.Set("Missions", m.Map + "Slot" + slot, next);
         all[next].Current = 0;
