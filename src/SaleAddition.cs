@@ -279,7 +279,7 @@ public class SaleAddition
                 {
                     if (callback != null)
                     {
-                        callback(true);
+                        callback(false);
                     }
                 });
             }
