@@ -72,9 +72,17 @@ static class Kit
         return tween;
     }
 
+    static readonly Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
+
+    /// <summary>The sound asset of that name: screens that name the same music share one clip.</summary>
     public static AudioClip Clip(string name)
     {
-        return AudioClip.Create(name);
+        AudioClip clip;
+        if (!clips.TryGetValue(name, out clip))
+        {
+            clips[name] = clip = AudioClip.Create(name);
+        }
+        return clip;
     }
 
     public static void Music(GameObject screen, string clip)

@@ -34,6 +34,8 @@ public class UIController : MonoBehaviour
             state.gameObject.SetActive(false);
         }
         StateMachine.changeState<LoginUIState>(true);
+        // Counted once per launch, now that the messages can show the prompt.
+        Reviews.Run();
         // The UI is up: the loading screen may close.
         LoadingManager.shouLoadNext = true;
     }
