@@ -12,12 +12,12 @@ public static partial class Scenes
         state.items = new List<ItemModel>
         {
             new ItemModel { ID = "Xhp07", Name = "Revive", Price = 300, description = "Xhp07-desc" },
-            new ItemModel { ID = "Xhp03", Name = "Freeze", Price = 200, description = "Xhp03-desc" },
-            new ItemModel { ID = "Xhp02", Name = "Bomb", Price = 100, description = "Xhp02-desc" },
+            new ItemModel { ID = "Xhp03", Name = "Gatling", Price = 200, description = "Xhp03-desc" },
+            new ItemModel { ID = "Xhp02", Name = "C4", Price = 100, description = "Xhp02-desc" },
         };
         state.tullets = new List<TulletModel>
         {
-            new TulletModel { ID = "pt01", Name = "Turret", Price = 1500, damage = 20, frequencyPerMin = 120, range = 30, maxLevel = 5, upgradeParameter = 100 },
+            new TulletModel { ID = "pt01", Name = "Turret", Price = 1500, isPurchased = true, damage = 20, frequencyPerMin = 120, range = 30, maxLevel = 5, upgradeParameter = 100 },
         };
         var scroll = Kit.Add<UIScrollView>("Scroll", Kit.Panel("List", screen));
         state.gunsGrid = Kit.Add<UIGrid>("Grid", scroll.gameObject);
@@ -53,7 +53,7 @@ public static partial class Scenes
         Kit.Button("Back", screen, state.OnBackButtonClicked);
         var tutorial = Kit.Add<UIPanel>("Tutorial", screen).gameObject;
         state.toturial = tutorial.AddComponent<ToturialBase>();
-        Kit.Label("Label", tutorial, "tutorial-loadout");
+        Kit.Label("Label", tutorial, "Pick your guns, then tap Start.");
         Kit.Button("Hide", tutorial, state.toturial.OnHideClicked);
         StandIn.AddPrefab("UI/Gun/GunUIItem", GunUIItemPrefab);
         foreach (var gun in state.guns)
@@ -75,16 +75,22 @@ public static partial class Scenes
 
     static List<GunModel> Guns()
     {
+        // The names SaleAddition gives these IDs: P90 cfq05, AK47 bq01, RPD bq06, SVD jjq03, MP5 cfq03,
+        // M200 jjq08, M249 bq07, M202 hjt04. The AK47 unlocks at level 3 and the RPD at 10, the
+        // levels at which GameController offers them.
         return new List<GunModel>
         {
-            new GunModel("jjq03", "Sniper", 5, 5, 80, 40, 100, 3, 0, 0, 100, GunTypes.SniperRifle, "scope2", "scope4", 0) { isPurchased = true, isEquiped = true },
-            new GunModel("jjq08", "Heavy Sniper", 5, 5, 120, 30, 120, 3.5f, 0, 2000, 150, GunTypes.SniperRifle, "scope2", "scope4", 5),
-            new GunModel("bq01", "P90", 50, 2, 20, 600, 40, 2, 0, 0, 80, GunTypes.SecondaryGun, "", "", 0) { isPurchased = true, isEquiped = true },
-            new GunModel("bq06", "AK47", 30, 5, 30, 500, 50, 2.2f, 0, 800, 90, GunTypes.SecondaryGun, "", "", 3),
-            new GunModel("bq07", "RPD", 100, 5, 28, 700, 50, 4, 0, 3000, 120, GunTypes.SecondaryGun, "", "", 10),
-            new GunModel("cfq03", "RPG", 1, 5, 200, 10, 80, 4, 5, 1500, 200, GunTypes.RPG, "", "", 2),
-            new GunModel("cfq05", "Rocket", 4, 5, 150, 20, 80, 4, 4, 2500, 220, GunTypes.RPG, "", "", 6),
-            new GunModel("hjt04", "Launcher", 6, 5, 100, 30, 70, 3, 3, 3500, 240, GunTypes.RPG, "", "", 8),
+            new GunModel("jjq01", "Scout", 5, 5, 80, 40, 100, 3, 0, 0, 20, GunTypes.SniperRifle, "scope2", "scope4", 0) { isPurchased = true, isEquiped = true },
+            new GunModel("jjq03", "SVD", 10, 5, 100, 60, 100, 2.8f, 0, 1200, 40, GunTypes.SniperRifle, "scope2", "scope4", 0),
+            new GunModel("jjq08", "M200", 5, 10, 180, 30, 120, 3.5f, 0, 6000, 100, GunTypes.SniperRifle, "scope4", "scope8", 8),
+            new GunModel("cfq01", "UZI", 30, 5, 15, 600, 40, 1.8f, 0, 0, 20, GunTypes.SecondaryGun, "", "", 0) { isPurchased = true, isEquiped = true },
+            new GunModel("cfq03", "MP5", 30, 5, 20, 700, 40, 2, 0, 1000, 40, GunTypes.SecondaryGun, "", "", 0),
+            new GunModel("cfq05", "P90", 50, 5, 22, 800, 45, 2.2f, 0, 2000, 60, GunTypes.SecondaryGun, "", "", 2),
+            new GunModel("bq01", "AK47", 30, 2, 35, 500, 60, 2.2f, 0, 3000, 60, GunTypes.SecondaryGun, "", "", 3),
+            new GunModel("bq06", "RPD", 100, 8, 30, 700, 60, 3.5f, 0, 5000, 80, GunTypes.SecondaryGun, "", "", 10),
+            new GunModel("bq07", "M249", 150, 10, 32, 750, 60, 4, 0, 8000, 100, GunTypes.SecondaryGun, "", "", 12),
+            new GunModel("hjt01", "RPG-7", 1, 5, 300, 10, 80, 2, 5, 800, 50, GunTypes.RPG, "", "", 1),
+            new GunModel("hjt04", "M202", 4, 10, 250, 20, 80, 2, 6, 9000, 120, GunTypes.RPG, "", "", 15),
         };
     }
 
@@ -103,11 +109,11 @@ public static partial class Scenes
         var item = new GameObject("GunUIItem").AddComponent<GunUIItem>();
         var go = item.gameObject;
         item.Icon = Kit.Sprite("Icon", go);
-        item.CoinsPrice = Kit.Label("CoinsPrice", go);
-        item.DiamondPrice = Kit.Label("DiamondPrice", go);
         item.PurchaseWithCoinsButton = Kit.Button("BuyWithCoins", go);
+        item.CoinsPrice = Kit.Label("Price", item.PurchaseWithCoinsButton);
         item.PurchaseWithDiamonsButton = Kit.Button("BuyWithDiamonds", go);
-        item.CheckedToggle = Kit.Toggle("Checked", go);
+        item.DiamondPrice = Kit.Label("Price", item.PurchaseWithDiamonsButton);
+        item.CheckedToggle = Kit.Toggle("Checked", go, item.OnToggleItemsValueChange, 2);
         item.Equip = Kit.Button("Equip", go).GetComponent<UIButton>();
         item.StockLabel = Kit.Label("Stock", go);
         item.LevelLock = Kit.Go("LevelLock", go);

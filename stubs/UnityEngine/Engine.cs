@@ -533,6 +533,10 @@ namespace UnityEngine
             if (v == null) return null;
             object m;
             if (v is Object) return map.TryGetValue(v, out m) ? m : v;
+            // An NGUI event entry names its target component; in a copy it calls the copied target.
+            EventDelegate ev = v as EventDelegate;
+            if (ev != null && ev.callback != null && ev.callback.Target != null && map.TryGetValue(ev.callback.Target, out m))
+                return new EventDelegate((EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), m, ev.callback.Method)) { oneShot = ev.oneShot };
             Type t = v.GetType();
             if (t.IsValueType || v is string) return v;
             if (t.IsArray)
