@@ -53,7 +53,7 @@ public class AchievementTests
         MissionManager.Complete(MissionManager.Instance[GameMap.Map01][0]);
         AchievementManager.ReportToValue(AchievementType.GunXReachesTheTopLevel, 2, "bq01");
         Commands.Wait(20);
-        Assert.Equal("bq01 reaches level 2 complete!", DropDown);
+        Assert.Equal("AK47 reaches level 2 complete!", DropDown);
         Assert.Equal(new[] { "ach_kill_runner", "ach_headshot_2", "ach_save_2", "ach_guns_3", "ach_mission_1", "ach_bq01_top" }, DummyClient.Achievements.Keys);
         Assert.All(DummyClient.Achievements.Values, p => Assert.Equal(100d, p));
         Assert.False(Achievement(AchievementType.KillAnyZombiesCountInOneGame).IsCompleted);
