@@ -2,7 +2,7 @@ using UnityEngine;
 
 
 /// <summary>
-/// Persistent audio owner. The static controller points at the most recently woken instance; the
+/// Persistent audio owner. The static controller points at the first woken instance; the
 /// static members below assume one exists.
 /// </summary>
 public class AudioController : MonoBehaviour {
@@ -57,6 +57,11 @@ public class AudioController : MonoBehaviour {
 
 
 	void Awake(){
+		// The start scene is loaded again after each game: only the first controller stays.
+		if (controller != null) {
+			Destroy(gameObject);
+			return;
+		}
 		controller = this;
 		_gameObject = gameObject;
 		// Adds its own AudioListener here, so the scene must not keep another active listener.

@@ -44,6 +44,7 @@ public class FacebookInitialize : MonoBehaviour
     {
         Singleton = this;
         DontDestroyOnLoad(gameObject);
+        Utils = new FacebookUtils();
     }
 
     /// <summary>Runs the sign-in and calls onDone when it ends.</summary>

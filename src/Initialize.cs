@@ -9,9 +9,15 @@ public class Initialize : MonoBehaviour {
 
 	/// <summary>
 	/// Persists across scene loads, and hangs the coroutine and data components on this object.
+	/// The start scene is loaded again after each game while the first Initialize, and the UI it
+	/// loaded, live on: a second one destroys itself.
 	/// </summary>
 	private void Awake()
 	{
+		if (UIController.Instance != null) {
+			Destroy(gameObject);
+			return;
+		}
 		DontDestroyOnLoad(this);
 
 		gameObject.AddComponent<InitCoroutine>();

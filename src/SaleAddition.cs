@@ -249,6 +249,20 @@ public class SaleAddition
         Purchase(IAPSKU.SaleEpicPack, callback);
     }
 
+    /// <summary>After each game the sale ticks on, and so do the packs still on offer.</summary>
+    public static void OnGameOver()
+    {
+        NewPackTick++;
+        if (AliveNewPack)
+        {
+            NewPack++;
+        }
+        if (AliveEpicPack)
+        {
+            EpicPack++;
+        }
+    }
+
 
     static void log(string msg)
     {

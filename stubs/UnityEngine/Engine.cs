@@ -338,6 +338,8 @@ namespace UnityEngine
                 if (now >= d.Value - 1e-5f) { delayedDestroys.Remove(d); QueueDestroy(d.Key, 0f); }
             ProcessDestroys();
             ProcessLoads();
+            // As in Unity, what a loaded scene's Awake destroyed is gone before its first Start.
+            ProcessDestroys();
         }
         internal static void ProcessDestroys()
         {
