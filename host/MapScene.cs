@@ -12,6 +12,7 @@ public static partial class Scenes
         {
             var button = Kit.Button("MapButton", screen, null, map.ToString());
             button.AddComponent<MainMenuMapButton>().ShoudLoadLevelName = map;
+            BuildMapFacebook(button);
         }
     }
 

@@ -12,6 +12,7 @@ public static partial class Scenes
         StandIn.AddScene("RealStartScene", BuildRealStart);
         StandIn.AddScene("UI", BuildUI);
         RegisterGame();
+        RegisterFacebook();
     }
 
     static void BuildLoading()

@@ -72,6 +72,7 @@ public static partial class Scenes
         var sale = Kit.Go("Sale", screen);
         var monitor = sale.AddComponent<SaleMonitor>();
         Kit.Button("SaleMonitor", sale, monitor.ShowSaleUI);
+        BuildFriends(screen);
     }
 
     static void BuildPlayerInfo(GameObject root)

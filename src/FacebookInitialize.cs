@@ -4,8 +4,9 @@ using UnityEngine;
 using Facebook;
 
 /// <summary>
-/// Persistent entry point of the Facebook features: runs FacebookLogin, and once signed in gives
-/// the helpers (Utils, Gifting).
+/// Persistent entry point of the Facebook features: runs FacebookLogin. Utils is always there (its
+/// calls check the sign-in); a sign-in renews it, inits the score, saves the friends' pictures
+/// and gives Gifting.
 /// </summary>
 public class FacebookInitialize : MonoBehaviour
 {
@@ -26,7 +27,8 @@ public class FacebookInitialize : MonoBehaviour
         set { xDataPrefs.Set("Facebook", "IsEnabled", value); }
     }
 
-    public static bool IsLoggedIn { get { return FB.IsLoggedIn; } }
+    /// <summary>Signed in with the permissions checked: the last sign-in ended well.</summary>
+    public static bool IsLoggedIn { get { return isInited == true && FB.IsLoggedIn; } }
 
     public static string UserId { get { return FB.UserId; } }
 
@@ -44,6 +46,7 @@ public class FacebookInitialize : MonoBehaviour
     {
         Singleton = this;
         DontDestroyOnLoad(gameObject);
+        Utils = new FacebookUtils();
     }
 
     /// <summary>Runs the sign-in and calls onDone when it ends.</summary>
@@ -74,6 +77,8 @@ public class FacebookInitialize : MonoBehaviour
         if (ok)
         {
             Utils = new FacebookUtils();
+            Utils.InitMyScore();
+            Utils.GetAllMyFriends();
             Gifting = new FacebookGifting();
         }
         var done = onDone;

@@ -105,7 +105,7 @@ public class MissionManager : MonoBehaviour
             if (facebookMissions == null)
             {
                 facebookMissions = new List<FacebookMissionModel>();
-                int count = xDataPrefs.Get<int>("FacebookMissions", "Count", 0);
+                int count = xDataPrefs.Get<int>("FacebookMissions", "Total", 0);
                 for (int i = 0; i < count; i++)
                 {
                     facebookMissions.Add(new FacebookMissionModel
@@ -129,7 +129,7 @@ public class MissionManager : MonoBehaviour
         xDataPrefs.Set("FacebookMissions", i + "Map", (int)mission.Map);
         xDataPrefs.Set("FacebookMissions", i + "Id", fromId);
         xDataPrefs.Set("FacebookMissions", i + "Name", fromName);
-        xDataPrefs.Set("FacebookMissions", "Count", i + 1);
+        xDataPrefs.Set("FacebookMissions", "Total", i + 1);
         xDataPrefs.SaveAll();
     }
 

@@ -1,7 +1,7 @@
 // Stand-in for the Facebook SDK for Unity (namespace Facebook), written for this project: a plain
 // local stand-in, not the vendor's code. Init calls back, Login signs in FBGraph's own user and
 // grants the scope asked for, and API / Feed / AppRequest answer JSON from the in-memory FBGraph.
-// Callbacks are called at once.
+// Callbacks are called at once (Login's not at all while FBGraph.loginUnanswered is set).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,6 +43,7 @@ namespace Facebook
         {
             FBResult r;
             if (!IsInitialized) r = Fail("FB.Init has not been called");
+            else if (FBGraph.loginUnanswered) return;
             else if (FBGraph.loginFails) r = Fail("Login failed: network error");
             else if (FBGraph.loginCancelled) r = new FBResult(Json(new Dictionary<string, object> { { "is_logged_in", false }, { "cancelled", true } }));
             else

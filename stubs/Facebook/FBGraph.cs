@@ -44,8 +44,8 @@ namespace Facebook
         public static List<string> permissions = new List<string>();
         public static List<FBAppRequest> requests = new List<FBAppRequest>();
         public static List<FBPost> posts = new List<FBPost>();
-        /// <summary>Test switches: Login answers an error / the player cancels / logs in without granting the scope.</summary>
-        public static bool loginFails, loginCancelled, loginRefusesPermission;
+        /// <summary>Test switches: Login answers an error / the player cancels / logs in without granting the scope / never answers.</summary>
+        public static bool loginFails, loginCancelled, loginRefusesPermission, loginUnanswered;
         static int nextId;
 
         static FBGraph() { Reset(); }
@@ -56,7 +56,7 @@ namespace Facebook
             appId = "123456789012345"; appName = "Zombie Defense";
             me = new FBUser("100001", "Player");
             friends.Clear(); scores.Clear(); permissions.Clear(); requests.Clear(); posts.Clear();
-            loginFails = loginCancelled = loginRefusesPermission = false;
+            loginFails = loginCancelled = loginRefusesPermission = loginUnanswered = false;
             nextId = 900000;
             FB.Reset();
         }

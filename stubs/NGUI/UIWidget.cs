@@ -25,13 +25,13 @@ public class UIWidget : MonoBehaviour
 
 public class UILabel : UIWidget
 {
-    string mText = "";
+    [SerializeField] string mText = "";
     public string text { get { return mText; } set { mText = value ?? ""; } }
 }
 
 public class UISprite : UIWidget
 {
-    string mSpriteName;
+    [SerializeField] string mSpriteName;
     public float fillAmount = 1f;
     public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
     public bool isValid { get { return !string.IsNullOrEmpty(mSpriteName); } }
@@ -39,7 +39,7 @@ public class UISprite : UIWidget
 
 public class UITexture : UIWidget
 {
-    Texture mTexture;
+    [SerializeField] Texture mTexture;
     public Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
 }
 
