@@ -167,18 +167,18 @@ public class UIMessage : MonoBehaviour
 
     }
     /// <summary>
-    /// The callback runs before removal, so a new alert it queues is added behind the current head
-    /// and shown after it.
+    /// The head is removed before its callback runs, so a new alert the callback queues is shown
+    /// after the ones already waiting.
     /// </summary>
     void AlertTweenerOnFinish()
     {
-        if (AlertQueue[0].callBack != null)
-        {
-            AlertQueue[0].callBack();
-        }
-
         MessageModel m = AlertQueue[0];
         AlertQueue.RemoveAt(0);
+
+        if (m.callBack != null)
+        {
+            m.callBack();
+        }
         m = null;
     }
     public static void ShowConform(string msg, System.Action<ConformEnum> callBack = null, bool isLocalized = true)

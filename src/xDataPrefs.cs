@@ -25,8 +25,15 @@ public static class xDataPrefs
         if (!indexes.TryGetValue(index, out values))
         {
             string file = PathOf(index);
-            values = File.Exists(file) ? JsonMapper.ToObject<Dictionary<string, string>>(File.ReadAllText(file)) : null;
-            indexes[index] = values = values ?? new Dictionary<string, string>();
+            indexes[index] = values = new Dictionary<string, string>();
+            if (File.Exists(file))
+            {
+                JsonData json = JsonMapper.ToObject(File.ReadAllText(file));
+                foreach (string key in json.Keys)
+                {
+                    values[key] = (string)json[key];
+                }
+            }
         }
         return values;
     }

@@ -35,4 +35,21 @@ public class FoundationTests
         Assert.Equal(150u, GameController.PlayerCash);
         Assert.Equal((150ul << 8) + 1, xDataPrefs.Get<ulong>("UserDocument", "PlayerCash", 0));
     }
+
+    [Fact]
+    public void SavedValuesOfEveryTypeAndKeyAreReadBack()
+    {
+        var dir = World.Start();
+        var day = new System.DateTime(2026, 12, 13, 8, 30, 0);
+        xDataPrefs.Set("Test", "Count", 3);
+        xDataPrefs.Set("Test", "Day", day);
+        xDataPrefs.Set("Test", "Ratio", 0.25f);
+        xDataPrefs.Set("Flag", true);
+        World.Restart(dir);
+        Assert.Equal(3, xDataPrefs.Get<int>("Test", "Count"));
+        Assert.Equal(day, xDataPrefs.Get<System.DateTime>("Test", "Day"));
+        Assert.Equal(0.25f, xDataPrefs.Get<float>("Test", "Ratio", 0f));
+        Assert.True(xDataPrefs.Get<bool>("Flag", false));
+        Assert.Equal("none", xDataPrefs.Get<string>("Test", "Missing", "none"));
+    }
 }

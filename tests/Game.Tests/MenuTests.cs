@@ -117,7 +117,7 @@ public class MenuTests
     {
         World.Start();
         var answers = new List<string>();
-        UIMessage.ShowAlert("first", () => answers.Add("first"));
+        UIMessage.ShowAlert("first", () => { answers.Add("first"); UIMessage.ShowAlert("third"); });
         UIMessage.ShowAlert("second");
         UIMessage.ShowConform("sure?", a => answers.Add("sure " + a));
         UIMessage.ShowConform("NotEnoughCoins", a => answers.Add("coins " + a), false);
@@ -129,6 +129,8 @@ public class MenuTests
         Commands.Click("UI/Messages/Conform/OK");
         Assert.Equal("Not enough coins. Open the store?", World.Text("UI/Messages/Conform/Label"));
         Commands.Click("UI/Messages/Conform/Cancel");
+        Commands.Click("UI/Messages/Alert/OK");
+        Assert.Equal("third", World.Text("UI/Messages/Alert/Label"));
         Commands.Click("UI/Messages/Alert/OK");
         Assert.False(Active("UI/Messages/Alert") || Active("UI/Messages/Conform"));
         Assert.Equal(new[] { "first", "sure OK", "coins Cancel" }, answers);
