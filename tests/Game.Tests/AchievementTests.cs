@@ -6,14 +6,6 @@ using Xunit;
 
 public class AchievementTests
 {
-    static string SignedInMenu()
-    {
-        var dir = World.Start();
-        Commands.Type("UI/Login/NameInput", "Alice");
-        Commands.Click("UI/Login/FreeButton");
-        return dir;
-    }
-
     static AchievementModel Achievement(AchievementType type)
     {
         return AchievementManager.Instance.Achievements.Find(a => a.Type == type);
@@ -43,7 +35,7 @@ public class AchievementTests
     [Fact]
     public void EachReportAdvancesItsAchievementAndACompletedOneIsShownAndSentToTheGamesService()
     {
-        SignedInMenu();
+        World.ToMenu("Alice");
         MissionManager.SimpleReportEnemyKills(GameMap.Map01, 1, true, "Runner");
         Assert.Equal(1, Achievement(AchievementType.KillAnyZombiesCountInAllGame).Current);
         MissionManager.SimpleReportEnemyKills(GameMap.Map01, 1, true, "Runner");
@@ -62,7 +54,7 @@ public class AchievementTests
     [Fact]
     public void ProgressAndCompletionSurviveARestartAndPerGameCountersStartAgainEachGame()
     {
-        var dir = SignedInMenu();
+        var dir = World.ToMenu("Alice");
         MissionManager.SimpleReportEnemyKills(GameMap.Map01, 2, false, "Walker");
         AchievementManager.SimpleReportSurvivorSaves(2);
         World.Restart(dir);
@@ -85,7 +77,7 @@ public class AchievementTests
     [Fact]
     public void StatisticsAreKeptAcrossRestartsAndEachGoesToItsLeaderboard()
     {
-        var dir = SignedInMenu();
+        var dir = World.ToMenu("Alice");
         Assert.Equal(2, PlayerInfo.PurchasedGuns);
         PlayerInfo.BestScores = 500;
         PlayerInfo.BestScores = 300;
@@ -107,7 +99,7 @@ public class AchievementTests
     [Fact]
     public void WhileSignedOutReportsAreDroppedAndTheLeaderboardButtonSignsInFirst()
     {
-        SignedInMenu();
+        World.ToMenu("Alice");
         Assert.True(Social.localUser.authenticated);
         DummyClient.signInFails = true;
         GooglePlayGames.PlayGamesPlatform.Activate();

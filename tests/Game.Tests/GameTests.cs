@@ -8,9 +8,7 @@ public class GameTests
     /// <summary>From the map screen through the missions and the loadout into a game.</summary>
     static string StartGame()
     {
-        var dir = World.Start();
-        Commands.Type("UI/Login/NameInput", "Al");
-        Commands.Click("UI/Login/FreeButton");
+        var dir = World.ToMenu();
         Commands.Click("UI/MainMenu/SinglePlayer");
         PlayOn(GameMap.Map01);
         return dir;

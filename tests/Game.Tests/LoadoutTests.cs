@@ -7,9 +7,7 @@ public class LoadoutTests
 
     static string Open(string map = "Map01", bool tutorialOff = false)
     {
-        var dir = World.Start();
-        Commands.Type("UI/Login/NameInput", "Al");
-        Commands.Click("UI/Login/FreeButton");
+        var dir = World.ToMenu();
         if (tutorialOff)
         {
             Commands.Click("UI/MainMenu/Tutorial/Toggle");
@@ -35,7 +33,6 @@ public class LoadoutTests
 
     static void Ok() { Commands.Click("UI/Messages/Conform/OK"); }
 
-    static bool Shown(string path) { return GameObject.Find(path) != null; }
 
     [Fact]
     public void EachTabListsItsEntriesAndTheSelectedOneShowsItsStatsAndPreview()
@@ -59,18 +56,18 @@ public class LoadoutTests
         Assert.Equal("2", World.Text(Grid + "002/LevelLock/Label"));
 
         Commands.Click("UI/ChooseGun/Tabs/RPG");
-        Assert.False(Shown(Grid + "002"));
+        Assert.False(World.Active(Grid + "002"));
 
         Commands.Click("UI/ChooseGun/Tabs/Items");
         Assert.Equal("Revive", World.Text("UI/ChooseGun/ItemName"));
         Assert.Equal("Brings you back into the fight once.", World.Text("UI/ChooseGun/ItemDescription"));
         Assert.Equal("Stock: 0", World.Text(Grid + "002/Stock"));
-        Assert.False(Shown("UI/ChooseGun/DamageSlider"));
+        Assert.False(World.Active("UI/ChooseGun/DamageSlider"));
 
         Commands.Click("UI/ChooseGun/Tabs/Turret");
         Assert.Equal("Turret", World.Text("UI/ChooseGun/ItemName"));
         Assert.Equal("20 >> [FFD701]21[-]", World.Text("UI/ChooseGun/DamageSlider/Label"));
-        Assert.False(Shown("UI/ChooseGun/AmmoSlider"));
+        Assert.False(World.Active("UI/ChooseGun/AmmoSlider"));
         var preview = GameObject.Find("UI/ChooseGun/ViewPortCamera/Anchor/pt01(Clone)").transform;
         Commands.Drag("UI/ChooseGun/DragViewPort", 30, 0);
         Assert.NotEqual(0f, preview.localEulerAngles.y);
@@ -99,7 +96,7 @@ public class LoadoutTests
         Assert.Equal("Bought. Equip it now?", Message);
         Commands.Click("UI/Messages/Conform/Cancel");
         Assert.Equal("Equip", World.Text(Grid + "000/Equip/Label"));
-        Assert.False(Shown(Grid + "000/BuyWithCoins"));
+        Assert.False(World.Active(Grid + "000/BuyWithCoins"));
         Assert.True(xDataPrefs.Get<bool>("Guns", "hjt01IsPurchased", false));
     }
 
@@ -141,7 +138,7 @@ public class LoadoutTests
         Ok();
         Assert.Equal(6500u, GameController.PlayerCash);
         Assert.Equal("34 [FFD701]Max[-]", World.Text("UI/ChooseGun/AmmoSlider/Label"));
-        Assert.False(Shown("UI/ChooseGun/UpgradeButton"));
+        Assert.False(World.Active("UI/ChooseGun/UpgradeButton"));
         Assert.Equal(2, xDataPrefs.Get<int>("Guns", "bq01GunLevel", 0));
         var top = AchievementManager.Instance.Achievements.Find(a => a.Type == AchievementType.GunXReachesTheTopLevel);
         Assert.True(top.IsCompleted);
@@ -203,15 +200,15 @@ public class LoadoutTests
     {
         Open();
         Commands.Wait(1);
-        Assert.True(Shown("UI/ChooseGun/Tutorial"));
+        Assert.True(World.Active("UI/ChooseGun/Tutorial"));
         Assert.True(Time.timeScale < 0.01f);
         Commands.Click("UI/ChooseGun/Tutorial/Hide");
-        Assert.False(Shown("UI/ChooseGun/Tutorial"));
+        Assert.False(World.Active("UI/ChooseGun/Tutorial"));
         Assert.Equal(1f, Time.timeScale);
 
         Open("Map01", true);
         Commands.Wait(1);
-        Assert.False(Shown("UI/ChooseGun/Tutorial"));
+        Assert.False(World.Active("UI/ChooseGun/Tutorial"));
         Assert.Equal(1f, Time.timeScale);
     }
 

@@ -12,11 +12,6 @@ public class MapMissionTests
         return dir;
     }
 
-    static bool Active(string path)
-    {
-        return GameObject.Find(path) != null;
-    }
-
     [Fact]
     public void MapSelectionShowsTheMapsMissionsAndBackReturns()
     {
@@ -34,8 +29,8 @@ public class MapMissionTests
         Assert.Equal("Kill Runner 0/2", World.Text("UI/Mission/Row1/Description"));
         Assert.Equal("Head shots 0/1", World.Text("UI/Mission/Row2/Description"));
         Assert.Equal("2", World.Text("UI/Mission/Row1/Reward"));
-        Assert.True(Active("UI/Mission/Row0/Coins") && Active("UI/Mission/Row1/Diamonds") && Active("UI/Mission/Row2/Exp"));
-        Assert.False(Active("UI/Mission/Row1/Coins") || Active("UI/Mission/Row1/Exp"));
+        Assert.True(World.Active("UI/Mission/Row0/Coins") && World.Active("UI/Mission/Row1/Diamonds") && World.Active("UI/Mission/Row2/Exp"));
+        Assert.False(World.Active("UI/Mission/Row1/Coins") || World.Active("UI/Mission/Row1/Exp"));
         Commands.Click("UI/Mission/Bg");
         Assert.Equal("Map", World.ScreenName);
         // Only the first entry caps the packs.
@@ -104,10 +99,10 @@ public class MapMissionTests
         MissionManager.SimpleReportEnemyKills(GameMap.Map01, 1, true, "Runner");
         UICamera.Notify(GameObject.Find("UI/Map/Map01"), "OnClick", null);
         StandIn.Run(0.3f);
-        Assert.True(Active("UI/Mission/Row0/Complete"));
-        Assert.False(Active("UI/Mission/Row2/Complete"));
+        Assert.True(World.Active("UI/Mission/Row0/Complete"));
+        Assert.False(World.Active("UI/Mission/Row2/Complete"));
         StandIn.Run(0.5f);
-        Assert.True(Active("UI/Mission/Row2/Complete"));
+        Assert.True(World.Active("UI/Mission/Row2/Complete"));
         Commands.Settle();
         Assert.Equal(150u, GameController.PlayerCash);
         Assert.Equal(300u, GameController.PlayerExp);

@@ -4,11 +4,6 @@ using Xunit;
 
 public class MenuTests
 {
-    static bool Active(string path)
-    {
-        return GameObject.Find(path) != null;
-    }
-
     static AudioSource Music
     {
         get { return GameObject.Find("AudioController/BGM Source").GetComponent<AudioSource>(); }
@@ -26,11 +21,11 @@ public class MenuTests
         World.Start();
         Login("");
         Assert.Equal("Login", World.ScreenName);
-        Assert.True(Active("UI/Messages/Alert"));
+        Assert.True(World.Active("UI/Messages/Alert"));
         Commands.Click("UI/Messages/Alert/OK");
         Login("Al");
         Assert.Equal("MainMenu", World.ScreenName);
-        Assert.False(Active("UI/Login"));
+        Assert.False(World.Active("UI/Login"));
         Assert.Equal("Al", World.Text("UI/MainMenu/PlayerName/Label"));
         Assert.Equal("100", World.Text("UI/PlayerInfo/Cash"));
         Assert.Equal("10", World.Text("UI/PlayerInfo/Diamond"));
@@ -45,7 +40,7 @@ public class MenuTests
         Login();
         Commands.Click("UI/MainMenu/Store");
         Assert.Equal("Store", World.ScreenName);
-        Assert.True(Active("UI/MainMenu"));
+        Assert.True(World.Active("UI/MainMenu"));
         UIController.Instance.StateMachine.changeToPreviousState();
         Commands.Click("UI/PlayerInfo/DiamondButton");
         Assert.Equal("Store", World.ScreenName);
@@ -68,7 +63,7 @@ public class MenuTests
 
         Commands.Click("UI/MainMenu/SinglePlayer");
         Assert.Equal("Map", World.ScreenName);
-        Assert.False(Active("UI/MainMenu"));
+        Assert.False(World.Active("UI/MainMenu"));
     }
 
     [Fact]
@@ -132,7 +127,7 @@ public class MenuTests
         Commands.Click("UI/Messages/Alert/OK");
         Assert.Equal("third", World.Text("UI/Messages/Alert/Label"));
         Commands.Click("UI/Messages/Alert/OK");
-        Assert.False(Active("UI/Messages/Alert") || Active("UI/Messages/Conform"));
+        Assert.False(World.Active("UI/Messages/Alert") || World.Active("UI/Messages/Conform"));
         Assert.Equal(new[] { "first", "sure OK", "coins Cancel" }, answers);
 
         UIMessage.ShowDropDownMessage("one", () => answers.Add("one"));
@@ -142,21 +137,21 @@ public class MenuTests
         StandIn.Run(2f);
         Assert.Equal("two", World.Text("UI/Messages/DropDown/Label"));
         Commands.Settle();
-        Assert.False(Active("UI/Messages/DropDown"));
+        Assert.False(World.Active("UI/Messages/DropDown"));
         Assert.Equal(new[] { "one", "two" }, answers.GetRange(3, 2));
 
         UIMessage.ShowProgressing();
         Commands.Settle();
-        Assert.True(Active("UI/Messages/Progressing") && Handheld.indicatorShown);
+        Assert.True(World.Active("UI/Messages/Progressing") && Handheld.indicatorShown);
         UIMessage.HideProgressing();
         Commands.Settle();
-        Assert.False(Active("UI/Messages/Progressing") || Handheld.indicatorShown);
+        Assert.False(World.Active("UI/Messages/Progressing") || Handheld.indicatorShown);
         Assert.Empty(StandIn.errors);
     }
 
     static bool Prompted
     {
-        get { return Active("UI/Messages/Conform") && World.Text("UI/Messages/Conform/Label") == "Enjoying the game? Rate it!"; }
+        get { return World.Active("UI/Messages/Conform") && World.Text("UI/Messages/Conform/Label") == "Enjoying the game? Rate it!"; }
     }
 
     [Fact]

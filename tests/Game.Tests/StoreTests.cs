@@ -6,18 +6,6 @@ using Xunit;
 
 public class StoreTests
 {
-    static void LogIn()
-    {
-        World.Start();
-        Commands.Type("UI/Login/NameInput", "Al");
-        Commands.Click("UI/Login/FreeButton");
-    }
-
-    static bool Shown(string path)
-    {
-        return GameObject.Find(path) != null;
-    }
-
     /// <summary>A touch on the button, looked at before the next frame runs, then the frames.</summary>
     static bool ProgressShownOnClick(string path)
     {
@@ -30,7 +18,7 @@ public class StoreTests
     [Fact]
     public void BillingStartsAndTheStoreListsTheVisibleSkus()
     {
-        LogIn();
+        World.ToMenu();
         Assert.True(IAPInitialize.IsReady);
         Assert.Equal(new[] { IAPSKU.RemoveAds, IAPSKU.DoubleCoins }, IAPInitialize.visible.Select(i => i.SKU));
         Assert.Equal(5, IAPInitialize.invisible.Count);
@@ -38,8 +26,8 @@ public class StoreTests
         Assert.Equal("Store", World.ScreenName);
         Assert.Equal("RemoveAds", World.Text("UI/Store/Items/6_RemoveAds/Title"));
         Assert.Equal("$0.99", World.Text("UI/Store/Items/7_DoubleCoins/Price"));
-        Assert.True(Shown("UI/Store/Restore"));
-        Assert.False(Shown("UI/Store/Items/Template"));
+        Assert.True(World.Active("UI/Store/Restore"));
+        Assert.False(World.Active("UI/Store/Items/Template"));
         Commands.Click("UI/Store/Close");
         Assert.Equal("MainMenu", World.ScreenName);
     }
@@ -47,10 +35,10 @@ public class StoreTests
     [Fact]
     public void AnUnpaidStorePurchaseFailsAndRestoreGrantsNothing()
     {
-        LogIn();
+        World.ToMenu();
         Commands.Click("UI/MainMenu/Store");
         Assert.True(ProgressShownOnClick("UI/Store/Items/6_RemoveAds/Buy"));
-        Assert.False(Shown("UI/Messages/Progressing"));
+        Assert.False(World.Active("UI/Messages/Progressing"));
         Assert.Equal(Localization.Get("PayFailed"), World.Text("UI/Messages/Alert/Label"));
         Commands.Click("UI/Messages/Alert/OK");
         Assert.True(ProgressShownOnClick("UI/Store/Restore"));
@@ -59,18 +47,18 @@ public class StoreTests
         Assert.False(GameController.RemoveAds);
         Assert.False(GameController.DoubleCoins);
         Assert.True(AdManager.instance.shown);
-        Assert.True(Shown("UI/Store/Items/6_RemoveAds"));
+        Assert.True(World.Active("UI/Store/Items/6_RemoveAds"));
     }
 
     [Fact]
     public void TheSaleOfferStaysOpenWhenUnpaidAndShowsTheEpicPackOnceAlive()
     {
-        LogIn();
-        Assert.True(Shown("UI/MainMenu/Sale/SaleMonitor"));
+        World.ToMenu();
+        Assert.True(World.Active("UI/MainMenu/Sale/SaleMonitor"));
         Commands.Click("UI/MainMenu/Sale/SaleMonitor");
         Assert.Equal("Sale", World.ScreenName);
-        Assert.True(Shown("UI/Sale/New"));
-        Assert.False(Shown("UI/Sale/Epic"));
+        Assert.True(World.Active("UI/Sale/New"));
+        Assert.False(World.Active("UI/Sale/Epic"));
         Assert.True(ProgressShownOnClick("UI/Sale/New/Buy"));
         // SaleAddition passes the key as already localized (gaps.md §4), so the key itself shows.
         Assert.Equal("PayFailed", World.Text("UI/Messages/Alert/Label"));
@@ -82,13 +70,13 @@ public class StoreTests
 
         SaleAddition.NewPackTick = 5;
         Commands.Click("UI/MainMenu/Sale/SaleMonitor");
-        Assert.True(Shown("UI/Sale/Epic"));
+        Assert.True(World.Active("UI/Sale/Epic"));
     }
 
     [Fact]
     public void LevelUpsOfferTheGunsOnceAndTheLoadoutOffersTheP90()
     {
-        LogIn();
+        World.ToMenu();
         GameController.PlusPlayerExp(1000);
         Commands.Click("UI/Messages/Alert/OK");
         Assert.Equal("PayForAK47", World.Text("UI/Messages/Conform/Label"));
@@ -107,7 +95,7 @@ public class StoreTests
         Commands.Click("UI/Map/Map01");
         Commands.Click("UI/Mission/Continue");
         Assert.Equal("ChooseGun", World.ScreenName);
-        Assert.False(Shown("UI/Messages/Conform"));
+        Assert.False(World.Active("UI/Messages/Conform"));
         SaleAddition.P90 = 1;
         Commands.Click("UI/ChooseGun/Back");
         Commands.Click("UI/Map/Map01");
@@ -120,7 +108,7 @@ public class StoreTests
     [Fact]
     public void PaidStorePurchasesAndRestoredOnesSetTheirSwitches()
     {
-        LogIn();
+        World.ToMenu();
         Commands.Click("UI/MainMenu/Store");
         OpenIAB.payForTests = true;
         Commands.Click("UI/Store/Items/6_RemoveAds/Buy");
@@ -142,7 +130,7 @@ public class StoreTests
     [Fact]
     public void APaidSaleGrantsThePackAndClosesTheOffer()
     {
-        LogIn();
+        World.ToMenu();
         Commands.Click("UI/MainMenu/Sale/SaleMonitor");
         OpenIAB.payForTests = true;
         Commands.Click("UI/Sale/New/Buy");
@@ -152,6 +140,6 @@ public class StoreTests
         Assert.Equal(-1, SaleAddition.NewPack);
         Assert.Equal(5, xDataPrefs.Get<int>("Items", "Xhp07ItemsStock"));
         Assert.True(xDataPrefs.Get<bool>("Guns", "cfq03IsPurchased", false));
-        Assert.False(Shown("UI/MainMenu/Sale/SaleMonitor"));
+        Assert.False(World.Active("UI/MainMenu/Sale/SaleMonitor"));
     }
 }

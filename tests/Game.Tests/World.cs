@@ -87,6 +87,20 @@ static class World
         }
     }
 
+    /// <summary>A fresh game, signed in without Facebook under that name: the main menu.</summary>
+    public static string ToMenu(string name = "Al")
+    {
+        var dir = Start();
+        Commands.Type("UI/Login/NameInput", name);
+        Commands.Click("UI/Login/FreeButton");
+        return dir;
+    }
+
+    public static bool Active(string path)
+    {
+        return GameObject.Find(path) != null;
+    }
+
     /// <summary>Quits as the player would and starts the game again on the same data.</summary>
     public static void Restart(string dataDir)
     {
