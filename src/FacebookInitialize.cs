@@ -44,6 +44,12 @@ public class FacebookInitialize : MonoBehaviour
 
     void Awake()
     {
+        // The start scene is loaded again after each game: only the first one stays.
+        if (Singleton != null)
+        {
+            Destroy(gameObject);
+            return;
+        }
         Singleton = this;
         DontDestroyOnLoad(gameObject);
         Utils = new FacebookUtils();

@@ -17,6 +17,12 @@ public class MissionManager : MonoBehaviour
 
     void Awake()
     {
+        // The start scene is loaded again after each game: only the first manager stays.
+        if (Instance != null)
+        {
+            Destroy(gameObject);
+            return;
+        }
         Instance = this;
         DontDestroyOnLoad(gameObject);
     }

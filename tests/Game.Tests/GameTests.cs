@@ -201,6 +201,8 @@ public class GameTests
         Assert.Single(UnityEngine.Object.FindObjectsOfType<UIController>());
         Assert.Single(UnityEngine.Object.FindObjectsOfType<Initialize>());
         Assert.Single(UnityEngine.Object.FindObjectsOfType<AudioController>());
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<MissionManager>());
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<FacebookInitialize>());
 
         // A second game on the same UI starts from nothing.
         PlayOn(GameMap.Map02);
