@@ -11,8 +11,6 @@ public static class AdColonyInit
     /// <summary>How many reward videos were shown, and how many were watched.</summary>
     public static int shownCount, watchedCount;
 
-    public static void Reset() { videoNotWatched = false; shownCount = watchedCount = 0; }
-
     public static void ShowV4VC(int amount, Action<bool> onResult)
     {
         shownCount++;

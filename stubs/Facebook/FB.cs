@@ -67,11 +67,6 @@ namespace Facebook
             Answer(callback, FBGraph.Api(query, method, fields, image));
         }
 
-        public static void API(string query, HttpMethod method, FacebookDelegate callback, Dictionary<string, string> formData)
-        {
-            Answer(callback, FBGraph.Api(query, method, formData != null ? new Dictionary<string, string>(formData) : new Dictionary<string, string>(), null));
-        }
-
         public static void Feed(string toId, string link, string linkName, string linkCaption, string linkDescription, string picture,
             string mediaSource, string actionName, string actionLink, string reference, Dictionary<string, string[]> properties, FacebookDelegate callback)
         {

@@ -11,7 +11,6 @@ namespace GooglePlayGames.BasicApi
         void Authenticate(Action<bool> callback, bool silent);
         bool IsAuthenticated();
         string GetUserId();
-        string GetUserDisplayName();
         void SubmitScore(string leaderboardId, long score, Action<bool> callback);
         void UnlockAchievement(string achievementId, Action<bool> callback);
         /// <summary>Partial progress in percent (0..100).</summary>
@@ -30,8 +29,6 @@ namespace GooglePlayGames.BasicApi
         public static bool signInFails;
         public static string playerId = "g01234567890", playerName = "Local Player";
 
-        public static void Reset() { Scores.Clear(); Achievements.Clear(); signInFails = false; }
-
         bool authenticated;
 
         public void Authenticate(Action<bool> callback, bool silent)
@@ -43,7 +40,6 @@ namespace GooglePlayGames.BasicApi
 
         public bool IsAuthenticated() { return authenticated; }
         public string GetUserId() { return authenticated ? playerId : null; }
-        public string GetUserDisplayName() { return authenticated ? playerName : null; }
 
         public void SubmitScore(string leaderboardId, long score, Action<bool> callback)
         {

@@ -14,8 +14,6 @@ namespace GooglePlayGames
         internal PlayGamesLocalUser(PlayGamesPlatform platform) { this.platform = platform; }
         public void Authenticate(Action<bool> callback) { platform.Authenticate(callback); }
         public bool authenticated { get { return platform.IsAuthenticated(); } }
-        public string userName { get { return platform.Client.GetUserDisplayName() ?? ""; } }
-        public string id { get { return platform.Client.GetUserId() ?? "0"; } }
     }
 
     public class PlayGamesPlatform : ISocialPlatform

@@ -11,8 +11,6 @@ public class EventDelegate
     public EventDelegate() { }
     public EventDelegate(Callback call) { callback = call; }
 
-    public bool isValid { get { return callback != null; } }
-
     public bool Execute()
     {
         if (callback == null) return false;
@@ -47,24 +45,12 @@ public class EventDelegate
         return del;
     }
 
-    public static void Add(List<EventDelegate> list, EventDelegate ev) { Add(list, ev, ev != null && ev.oneShot); }
-
     public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
     {
         if (list == null || ev == null || ev.callback == null) return;
         EventDelegate added = Add(list, ev.callback, oneShot);
         if (added != null) added.oneShot = oneShot;
     }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return false;
-        for (int i = 0; i < list.Count; i++)
-            if (list[i] != null && Equals(list[i].callback, callback)) { list.RemoveAt(i); return true; }
-        return false;
-    }
-
-    public static bool Remove(List<EventDelegate> list, EventDelegate ev) { return list != null && list.Remove(ev); }
 
     // Runs every entry of a copy of the list; one-shot entries are removed after they ran.
     public static void Execute(List<EventDelegate> list)
@@ -77,12 +63,5 @@ public class EventDelegate
             if (del.oneShot) list.Remove(del);
             del.Execute();
         }
-    }
-
-    public static bool IsValid(List<EventDelegate> list)
-    {
-        if (list == null) return false;
-        foreach (EventDelegate d in list) if (d != null && d.isValid) return true;
-        return false;
     }
 }

@@ -36,6 +36,4 @@ public static class Localization
         string val;
         return dictionary.TryGetValue(key, out val) ? val : key;
     }
-
-    public static bool Exists(string key) { return key != null && dictionary.ContainsKey(key); }
 }

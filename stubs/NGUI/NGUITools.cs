@@ -52,25 +52,6 @@ public static class NGUITools
         }
         return null;
     }
-
-    public static void SetActive(GameObject go, bool state) { if (go) go.SetActive(state); }
-
-    // A copy of prefab (or a new empty object) placed under parent at the local origin.
-    public static GameObject AddChild(GameObject parent, GameObject prefab)
-    {
-        GameObject go = prefab != null ? (GameObject)Object.Instantiate(prefab) : new GameObject();
-        if (parent != null)
-        {
-            Transform t = go.transform;
-            t.parent = parent.transform;
-            t.localPosition = Vector3.zero;
-            t.localScale = Vector3.one;
-            go.layer = parent.layer;
-        }
-        return go;
-    }
-
-    public static GameObject AddChild(GameObject parent) { return AddChild(parent, null); }
 }
 
 public static class NGUIMath
@@ -90,6 +71,5 @@ public static class NGUIMath
 // Time that ignores Time.timeScale.
 public static class RealTime
 {
-    public static float time { get { return Time.realtimeSinceStartup; } }
     public static float deltaTime { get { return Time.unscaledDeltaTime; } }
 }

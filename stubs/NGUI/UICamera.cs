@@ -8,7 +8,6 @@ public class UICamera : MonoBehaviour
 
     public class MouseOrTouch
     {
-        public Vector2 pos;
         public Vector2 delta;
         public Vector2 totalDelta;
         public GameObject current;
@@ -22,7 +21,6 @@ public class UICamera : MonoBehaviour
     public static UICamera current;
     // The touch of the current event.
     public static MouseOrTouch currentTouch;
-    public static GameObject hoveredObject;
     public static GameObject selectedObject;
 
     protected virtual void Awake() { if (!list.Contains(this)) list.Add(this); }

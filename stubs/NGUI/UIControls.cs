@@ -25,8 +25,6 @@ public class UIToggle : MonoBehaviour
         set { if (!mStarted) startsActive = value; Set(value); }
     }
 
-    public bool isChecked { get { return value; } set { this.value = value; } }
-
     protected virtual void Awake() { if (!all.Contains(this)) all.Add(this); }
 
     protected virtual void Start()
@@ -61,12 +59,6 @@ public class UIToggle : MonoBehaviour
         try { EventDelegate.Execute(onChange); }
         finally { current = before; }
     }
-
-    public static UIToggle GetActiveToggle(int group)
-    {
-        foreach (UIToggle t in all) if (t && t.group == group && t.mIsActive) return t;
-        return null;
-    }
 }
 
 public class UIButton : MonoBehaviour
@@ -96,7 +88,6 @@ public class UIEventListener : MonoBehaviour
     public delegate void BoolDelegate(GameObject go, bool state);
     public delegate void VectorDelegate(GameObject go, Vector2 delta);
 
-    public object parameter;
     public VoidDelegate onClick;
     public BoolDelegate onPress;
     public BoolDelegate onSelect;
@@ -144,12 +135,6 @@ public class UIInput : MonoBehaviour
             try { EventDelegate.Execute(onChange); }
             finally { current = before; }
         }
-    }
-
-    public bool isSelected
-    {
-        get { return selection == this; }
-        set { if (value != isSelected) OnSelect(value); }
     }
 
     void UpdateLabel()

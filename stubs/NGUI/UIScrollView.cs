@@ -64,5 +64,4 @@ public class UIGrid : MonoBehaviour
 public class UIDragObject : MonoBehaviour
 {
     public enum DragEffect { None, Momentum, MomentumAndSpring }
-    public DragEffect dragEffect = DragEffect.MomentumAndSpring;
 }

@@ -2,11 +2,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace AnimationOrTween
-{
-    public enum Direction { Reverse = -1, Toggle = 0, Forward = 1 }
-}
-
 public abstract class UITweener : MonoBehaviour
 {
     public enum Style { Once, Loop, PingPong }
@@ -21,17 +16,12 @@ public abstract class UITweener : MonoBehaviour
     public float duration = 1f;
     // True: advances with unscaled time (RealTime), as NGUI's interface tweens do.
     public bool ignoreTimeScale = true;
-    public int tweenGroup;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     float mFactor;
     float mSign = 1f;      // +1 forward, -1 reverse
     bool mStarted;
     float mWait;
-
-    public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
-    public float amountPerDelta { get { return duration > 0f ? mSign / duration : mSign * 1000f; } }
-    public AnimationOrTween.Direction direction { get { return mSign < 0f ? AnimationOrTween.Direction.Reverse : AnimationOrTween.Direction.Forward; } }
 
     // True while some Once tweener is enabled on an active object and has not reached its end
     // (the host runs frames until this is false).
@@ -104,8 +94,6 @@ public abstract class UITweener : MonoBehaviour
         if (!enabled) { enabled = true; mStarted = false; }
         Track();
     }
-
-    public void Toggle() { Play(mSign < 0f); }
 
     public void ResetToBeginning()
     {

@@ -4,9 +4,6 @@ using UnityEngine;
 public class UIWidget : MonoBehaviour
 {
     public Color color = new Color(1f, 1f, 1f, 1f);
-    public int width = 100;
-    public int height = 100;
-    public int depth;
 
     GameObject mGo;
     Transform mTrans;
@@ -34,7 +31,6 @@ public class UISprite : UIWidget
     [SerializeField] string mSpriteName;
     public float fillAmount = 1f;
     public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
-    public bool isValid { get { return !string.IsNullOrEmpty(mSpriteName); } }
 }
 
 public class UITexture : UIWidget
@@ -46,7 +42,6 @@ public class UITexture : UIWidget
 public class UIPanel : MonoBehaviour
 {
     float mAlpha = 1f;
-    public int depth;
     public int refreshCount;
 
     public float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }

@@ -81,15 +81,11 @@ namespace OnePF
             if (instance != null && instance) queue.Add(a); else a();
         }
         internal static void BillingSupported() { Raise(() => { if (billingSupportedEvent != null) billingSupportedEvent(); }); }
-        internal static void BillingNotSupported(string e) { Raise(() => { if (billingNotSupportedEvent != null) billingNotSupportedEvent(e); }); }
         internal static void QueryInventorySucceeded(Inventory i) { Raise(() => { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(i); }); }
         internal static void PurchaseSucceeded(Purchase p) { Raise(() => { if (purchaseSucceededEvent != null) purchaseSucceededEvent(p); }); }
         internal static void PurchaseFailed(int c, string e) { Raise(() => { if (purchaseFailedEvent != null) purchaseFailedEvent(c, e); }); }
         internal static void ConsumeSucceeded(Purchase p) { Raise(() => { if (consumePurchaseSucceededEvent != null) consumePurchaseSucceededEvent(p); }); }
         internal static void ConsumeFailed(string e) { Raise(() => { if (consumePurchaseFailedEvent != null) consumePurchaseFailedEvent(e); }); }
-        internal static void TransactionRestored(string s) { Raise(() => { if (transactionRestoredEvent != null) transactionRestoredEvent(s); }); }
-        internal static void RestoreSucceeded() { Raise(() => { if (restoreSucceededEvent != null) restoreSucceededEvent(); }); }
-        internal static void ClearQueue() { queue.Clear(); }
     }
 
     public static class OpenIAB
@@ -116,13 +112,6 @@ namespace OnePF
                 }
                 return OpenIABEventManager.instance.gameObject;
             }
-        }
-
-        /// <summary>Forgets maps, purchases and queued events; switches back to unpaid.</summary>
-        public static void Reset()
-        {
-            payForTests = false; price = "$0.99"; mappedSkus.Clear(); purchases.Clear(); IsBound = false; orders = 0;
-            OpenIABEventManager.instance = null; OpenIABEventManager.ClearQueue();
         }
 
         public static void mapSku(string sku, string storeName, string storeSku) { mappedSkus[sku] = storeSku; }
@@ -167,16 +156,6 @@ namespace OnePF
             if (purchase == null) { OpenIABEventManager.ConsumeFailed("Nothing to consume"); return; }
             purchases.Remove(purchase.Sku);
             OpenIABEventManager.ConsumeSucceeded(purchase);
-        }
-
-        public static void restoreTransactions()
-        {
-            foreach (Purchase p in purchases.Values)
-            {
-                string storeSku;
-                OpenIABEventManager.TransactionRestored(mappedSkus.TryGetValue(p.Sku, out storeSku) ? storeSku : p.Sku);
-            }
-            OpenIABEventManager.RestoreSucceeded();
         }
     }
 }

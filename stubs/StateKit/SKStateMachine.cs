@@ -35,7 +35,6 @@ namespace Prime31.StateKit
         readonly T _context;
         SKState<T> _currentState;
 
-        public SKState<T> currentState { get { return _currentState; } }
         public SKState<T> previousState;
         public float elapsedTimeInState;
 

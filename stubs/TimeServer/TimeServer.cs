@@ -10,8 +10,6 @@ public static class TimeServer
     /// <summary>Added to the machine's clock (tests move time, e.g. to a new day).</summary>
     public static TimeSpan offset = TimeSpan.Zero;
 
-    public static void Reset() { unreachable = false; offset = TimeSpan.Zero; }
-
     public static DateTime? Now()
     {
         if (unreachable) return null;

@@ -7,8 +7,6 @@ public class vp_DamageHandler : MonoBehaviour
     protected float m_CurrentHealth;
     protected AudioSource m_Audio;
 
-    public float CurrentHealth { get { return m_CurrentHealth; } set { m_CurrentHealth = Mathf.Min(value, MaxHealth); } }
-
     protected virtual void Awake()
     {
         m_Audio = GetComponent<AudioSource>();
@@ -31,12 +29,5 @@ public class vp_DamageHandler : MonoBehaviour
         if (!enabled || !gameObject.activeInHierarchy) return;
         m_CurrentHealth = Mathf.Min(m_CurrentHealth, 0f);
         gameObject.SetActive(false);
-    }
-
-    // Full health again, object on.
-    public virtual void Reset()
-    {
-        m_CurrentHealth = MaxHealth;
-        gameObject.SetActive(true);
     }
 }

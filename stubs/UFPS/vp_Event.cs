@@ -14,8 +14,6 @@ public abstract class vp_Event
     // Method-name prefix -> variant index (a target's method Prefix+EventName binds to that variant).
     public Dictionary<string, int> Prefixes;
 
-    public string EventName { get { return m_Name; } }
-
     public vp_Event(string name) { m_Name = name; }
 
     protected abstract void InitFields();

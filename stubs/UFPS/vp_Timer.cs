@@ -45,15 +45,6 @@ public class vp_Timer : MonoBehaviour
         s_Entries.Add(e);
     }
 
-    public static void CancelAll()
-    {
-        foreach (Entry e in s_Entries) e.done = true;
-        s_Entries.Clear();
-    }
-
-    // Number of pending calls.
-    public static int Count { get { s_Entries.RemoveAll(e => e.done); return s_Entries.Count; } }
-
     void Update()
     {
         if (s_Runner != this) return;

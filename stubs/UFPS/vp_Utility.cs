@@ -3,14 +3,6 @@ using UnityEngine;
 
 public static class vp_Layer
 {
-    public const int Default = 0;
-    public const int IgnoreRaycast = 2;
-    public const int Water = 4;
-    public const int UI = 5;
-    public const int Enemy = 25;
-    public const int LocalPlayer = 30;
-    public const int Weapon = 31;
-
     public static void Set(GameObject obj, int layer, bool recursive = false)
     {
         if (obj == null) return;

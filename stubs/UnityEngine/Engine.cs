@@ -14,12 +14,8 @@ namespace UnityEngine
         internal static int buildDepth, prefabDepth;
         static List<Component> pendingAwake = new List<Component>();
         static List<Object> destroyQueue = new List<Object>();
-        static List<KeyValuePair<Object, float>> delayedDestroys = new List<KeyValuePair<Object, float>>();
         internal static List<Coroutine> coroutines = new List<Coroutine>();
         static int phase;
-
-        internal class InvokeEntry { internal MonoBehaviour owner; internal string method; internal float time, repeat; }
-        internal static List<InvokeEntry> invokes = new List<InvokeEntry>();
 
         internal class SceneLoad { internal string name; internal bool additive; internal AsyncOperation op; }
         internal static List<SceneLoad> loads = new List<SceneLoad>();
@@ -36,7 +32,7 @@ namespace UnityEngine
             foreach (GameObject g in prefabs.Values) foreach (GameObject t in Tree(g)) t.destroyed = true;
             objects = new List<GameObject>(); comps = new List<Component>(); serial = 0;
             buildDepth = 0; prefabDepth = 0; pendingAwake = new List<Component>();
-            destroyQueue.Clear(); delayedDestroys.Clear(); coroutines.Clear(); invokes.Clear(); loads.Clear();
+            destroyQueue.Clear(); coroutines.Clear(); loads.Clear();
             scenes.Clear(); prefabBuilders.Clear(); prefabs.Clear(); loadedLevel = ""; overlaps.Clear();
         }
 
@@ -179,11 +175,10 @@ namespace UnityEngine
         }
 
         // ---------------------------------------------------------------- destroy
-        internal static void QueueDestroy(Object o, float delay)
+        internal static void QueueDestroy(Object o)
         {
             if (ReferenceEquals(o, null) || o.destroyed) return;
-            if (delay > 0f) delayedDestroys.Add(new KeyValuePair<Object, float>(o, Time.time + delay));
-            else if (!destroyQueue.Contains(o)) destroyQueue.Add(o);
+            if (!destroyQueue.Contains(o)) destroyQueue.Add(o);
         }
         internal static void DestroyNow(Object o, bool messages)
         {
@@ -223,7 +218,7 @@ namespace UnityEngine
         {
             c.destroyed = true; c.enableCalled = false; comps.Remove(c);
             MonoBehaviour mb = c as MonoBehaviour;
-            if (mb != null) { StopCoroutines(mb, co => true); invokes.RemoveAll(i => i.owner == mb); }
+            if (mb != null) StopCoroutines(mb, co => true);
         }
 
         // ---------------------------------------------------------------- coroutines
@@ -295,19 +290,6 @@ namespace UnityEngine
                 if (Ready(co, endOfFrame)) Step(co);
             }
         }
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
-        {
-            invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + delay, repeat = repeat });
-        }
-        static void RunInvokes()
-        {
-            foreach (InvokeEntry i in invokes.ToArray())
-            {
-                if (Time.time < i.time - 1e-5f || !invokes.Contains(i)) continue;
-                if (i.repeat > 0f) i.time += i.repeat; else invokes.Remove(i);
-                if (!i.owner.destroyed && i.owner.go.activeInHierarchy) Invoke(i.owner, i.method, null, false, false);
-            }
-        }
 
         // ---------------------------------------------------------------- frame
         static void CallAll(string name, bool requireStarted)
@@ -328,14 +310,10 @@ namespace UnityEngine
                 Invoke(c, "Start", null, false, true);
             }
             CallAll("Update", true);
-            RunInvokes();
             RunCoroutines(false);
             CallAll("LateUpdate", true);
             CheckTriggers();
             RunCoroutines(true);
-            float now = Time.time;
-            foreach (KeyValuePair<Object, float> d in delayedDestroys.ToArray())
-                if (now >= d.Value - 1e-5f) { delayedDestroys.Remove(d); QueueDestroy(d.Key, 0f); }
             ProcessDestroys();
             ProcessLoads();
             // As in Unity, what a loaded scene's Awake destroyed is gone before its first Start.

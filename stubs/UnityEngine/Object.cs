@@ -22,11 +22,8 @@ namespace UnityEngine
         public override bool Equals(object o) { return ReferenceEquals(this, o) || (o == null && destroyed); }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
-        public int GetInstanceID() { return GetHashCode(); }
 
-        public static void Destroy(Object obj) { Engine.QueueDestroy(obj, 0f); }
-        public static void Destroy(Object obj, float delay) { Engine.QueueDestroy(obj, delay); }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj, true); }
+        public static void Destroy(Object obj) { Engine.QueueDestroy(obj); }
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj as GameObject ?? (obj is Component ? ((Component)obj).gameObject : null);
@@ -40,7 +37,6 @@ namespace UnityEngine
             List<T> l = new List<T>(); foreach (Object o in Engine.FindAll(typeof(T))) l.Add((T)o); return l.ToArray();
         }
         public static Object FindObjectOfType(Type t) { foreach (Object o in Engine.FindAll(t)) return o; return null; }
-        public static Object[] FindObjectsOfType(Type t) { return new List<Object>(Engine.FindAll(t)).ToArray(); }
     }
 
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
@@ -53,21 +49,11 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go != null ? go.transform : null; } }
         public override string name { get { return go != null ? go.name : objName; } set { if (go != null) go.name = value; else objName = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
         public Camera camera { get { return GetComponent<Camera>(); } }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type t) { return go.GetComponent(t); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public bool CompareTag(string t) { return go.tag == t; }
-        public void SendMessage(string methodName) { go.SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
-        public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { go.BroadcastMessage(methodName, value, options); }
     }
 
     public class Behaviour : Component
@@ -78,7 +64,6 @@ namespace UnityEngine
             get { return enabledFlag; }
             set { if (enabledFlag == value) return; enabledFlag = value; Engine.Sync(this); }
         }
-        public bool isActiveAndEnabled { get { return enabledFlag && go != null && go.activeInHierarchy && enableCalled; } }
     }
 
     public sealed class GameObject : Object
@@ -92,13 +77,8 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) { objName = name; Engine.RegisterObject(this); tr = (Transform)Engine.Attach(this, new Transform()); }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
         public Transform transform { get { return tr; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeSelfFlag; } }
         public bool activeInHierarchy
         {
@@ -115,7 +95,6 @@ namespace UnityEngine
             activeSelfFlag = value;
             Engine.SyncTree(this);
         }
-        public bool CompareTag(string t) { return tagValue == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type t)
@@ -140,23 +119,11 @@ namespace UnityEngine
             foreach (Component c in components) if (!c.destroyed && t.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string typeName)
-        {
-            foreach (Component c in components) if (!c.destroyed && c.GetType().Name == typeName) return c;
-            return null;
-        }
-        public T[] GetComponents<T>()
-        {
-            List<T> l = new List<T>();
-            foreach (Component c in components) if (!c.destroyed && c is T) l.Add((T)(object)c);
-            return l.ToArray();
-        }
         public T GetComponentInChildren<T>()
         {
             foreach (T t in GetComponentsInChildren<T>(false)) return t;
             return default(T);
         }
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             List<T> l = new List<T>();
@@ -169,41 +136,14 @@ namespace UnityEngine
             foreach (Component c in t.go.components) if (!c.destroyed && c is T) l.Add((T)(object)c);
             foreach (Transform ch in t.children.ToArray()) Collect(ch, includeInactive, l);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = tr; t != null; t = t.parentT)
-            {
-                if (!t.go.activeInHierarchy) continue;
-                T c = t.go.GetComponent<T>(); if (c != null) return c;
-            }
-            return default(T);
-        }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool any = Engine.SendMessageTo(this, methodName, value);
             if (!any && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!", this);
         }
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-        {
-            bool any = false;
-            foreach (GameObject g in Engine.Tree(this)) if (g.activeInHierarchy) any |= Engine.SendMessageTo(g, methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!", this);
-        }
 
         public static GameObject Find(string name) { return Engine.FindGameObject(name); }
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject g in Engine.LiveObjects()) if (g.activeInHierarchy && g.tag == tag) return g;
-            return null;
-        }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
     }
 }

@@ -6,9 +6,9 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-    public interface IUserProfile { string userName { get; } string id { get; } }
+    public interface IUserProfile { }
     public interface ILocalUser : IUserProfile { void Authenticate(Action<bool> callback); bool authenticated { get; } }
-    public interface IAchievement { string id { get; set; } double percentCompleted { get; set; } bool completed { get; } }
+    public interface IAchievement { }
     public interface ISocialPlatform
     {
         ILocalUser localUser { get; }
@@ -24,8 +24,6 @@ namespace UnityEngine.SocialPlatforms
         public class User : ILocalUser
         {
             bool signedIn;
-            public string userName { get { return "LocalPlayer"; } }
-            public string id { get { return "0"; } }
             public bool authenticated { get { return signedIn; } }
             public void Authenticate(Action<bool> callback) { signedIn = true; if (callback != null) callback(true); }
         }

@@ -15,7 +15,6 @@ namespace UnityEngine
 
         public static void AddScene(string name, Action build) { if (!Engine.scenes.ContainsKey(name)) sceneOrder.Add(name); Engine.scenes[name] = build; }
         public static void AddPrefab(string path, Func<GameObject> build) { Engine.prefabBuilders[path] = build; Engine.prefabs.Remove(path); }
-        internal static string SceneName(int index) { return index >= 0 && index < sceneOrder.Count ? sceneOrder[index] : null; }
 
         public static void Start(string firstScene)
         {
@@ -52,11 +51,6 @@ namespace UnityEngine
         {
             foreach (Component c in Engine.comps.ToArray())
                 if (!c.destroyed && c is MonoBehaviour) Engine.Invoke(c, "OnApplicationQuit", null, false, false);
-        }
-        public static IEnumerable<GameObject> AllObjects { get { return Engine.LiveObjects(); } }
-        public static IEnumerable<GameObject> RootObjects
-        {
-            get { foreach (GameObject g in Engine.LiveObjects()) if (g.transform.parent == null) yield return g; }
         }
         public static string LoadedScene { get { return Engine.loadedLevel; } }
     }

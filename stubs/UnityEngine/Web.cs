@@ -8,9 +8,6 @@ namespace UnityEngine
 {
     public class Texture : Object
     {
-        internal int w, h;
-        public int width { get { return w; } set { w = value; } }
-        public int height { get { return h; } set { h = value; } }
     }
 
     public class Texture2D : Texture
@@ -18,19 +15,13 @@ namespace UnityEngine
         // a 1x1 transparent PNG
         static readonly byte[] blankPng = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
         public byte[] imageBytes;
-        public Texture2D(int width, int height) { w = width; h = height; }
+        public Texture2D(int width, int height) { }
         public bool LoadImage(byte[] data)
         {
             imageBytes = data;
-            if (data != null && data.Length >= 24 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
-            {
-                w = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
-                h = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
-            }
             return true;
         }
         public byte[] EncodeToPNG() { return imageBytes != null ? (byte[])imageBytes.Clone() : (byte[])blankPng.Clone(); }
-        public void Apply() { }
     }
 
     public class WWWForm
@@ -40,23 +31,12 @@ namespace UnityEngine
         public Dictionary<string, string> fileNames = new Dictionary<string, string>();
         public Dictionary<string, string> mimeTypes = new Dictionary<string, string>();
         public void AddField(string fieldName, string value) { fields[fieldName] = value ?? ""; }
-        public void AddField(string fieldName, int i) { fields[fieldName] = i.ToString(); }
         public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
         public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
         {
             binaryFields[fieldName] = contents;
             if (fileName != null) fileNames[fieldName] = fileName;
             if (mimeType != null) mimeTypes[fieldName] = mimeType;
-        }
-        public byte[] data
-        {
-            get
-            {
-                List<string> parts = new List<string>();
-                foreach (KeyValuePair<string, string> kv in fields) parts.Add(Uri.EscapeDataString(kv.Key) + "=" + Uri.EscapeDataString(kv.Value));
-                return System.Text.Encoding.UTF8.GetBytes(string.Join("&", parts));
-            }
         }
     }
 
@@ -70,10 +50,7 @@ namespace UnityEngine
         public WWWForm form { get; private set; }
         public string error { get; private set; }
         public bool isDone { get { return Time.frameCount > madeFrame; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
         bool IStandInWait.ready { get { return isDone; } }
-        public byte[] bytes { get { return data ?? new byte[0]; } }
-        public string text { get { return data == null ? "" : System.Text.Encoding.UTF8.GetString(data); } }
         public Texture2D texture { get { Texture2D t = new Texture2D(2, 2); if (data != null) t.LoadImage(data); return t; } }
 
         public WWW(string url) : this(url, (WWWForm)null) { }
