@@ -86,10 +86,4 @@ public static class xDataPrefs
             Save(index);
         }
     }
-
-    /// <summary>Forgets the values read so far, so the next Get reads the files again.</summary>
-    public static void Reload()
-    {
-        indexes.Clear();
-    }
 }
