@@ -185,7 +185,7 @@ public class FacebookUtils
                             {
                                 action();
                             }
-                        }, true);
+                        }, false);
                     }
                 }
             };

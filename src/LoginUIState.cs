@@ -30,7 +30,7 @@ public class LoginUIState : UIState {
         // An empty name is rejected with an alert and the player stays on this screen.
         if (string.IsNullOrEmpty(input.value))
         {
-            UIMessage.ShowAlert("InvalidName", null, true);
+            UIMessage.ShowAlert("InvalidName", null, false);
             return;
         }
         GameController.PlayerName = input.value;

@@ -110,7 +110,7 @@ public class ReviveUIState : UIState
             if (result != true)
             {
                 revivieTimer.Start();
-                UIMessage.ShowDropDownMessage("Xhp07FreeFailed");
+                UIMessage.ShowDropDownMessage("Xhp07FreeFailed", null, false);
                 return;
             }
             else

@@ -58,7 +58,7 @@ public class SaleAddition
                 {
                     SaleAddition.P90 = -1;
                 }
-            });
+            }, false);
         }
     }
 
@@ -94,7 +94,7 @@ public class SaleAddition
                 {
                     SaleAddition.AK47 = -1;
                 }
-            });
+            }, false);
         }
     }
 
@@ -130,7 +130,7 @@ public class SaleAddition
                 {
                     SaleAddition.RPD = -1;
                 }
-            });
+            }, false);
         }
     }
 
@@ -284,7 +284,7 @@ public class SaleAddition
                     {
                         callback(true);
                     }
-                });
+                }, false);
             }
             else
             {
@@ -295,7 +295,7 @@ public class SaleAddition
                     {
                         callback(false);
                     }
-                });
+                }, false);
             }
         });
 

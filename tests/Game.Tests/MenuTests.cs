@@ -21,7 +21,7 @@ public class MenuTests
         World.Start();
         Login("");
         Assert.Equal("Login", World.ScreenName);
-        Assert.True(World.Active("UI/Messages/Alert"));
+        Assert.Equal("Please enter a name.", World.Text("UI/Messages/Alert/Label"));
         Commands.Click("UI/Messages/Alert/OK");
         Login("Al");
         Assert.Equal("MainMenu", World.ScreenName);

@@ -60,8 +60,7 @@ public class StoreTests
         Assert.True(World.Active("UI/Sale/New"));
         Assert.False(World.Active("UI/Sale/Epic"));
         Assert.True(ProgressShownOnClick("UI/Sale/New/Buy"));
-        // SaleAddition passes the key as already localized (gaps.md §4), so the key itself shows.
-        Assert.Equal("PayFailed", World.Text("UI/Messages/Alert/Label"));
+        Assert.Equal(Localization.Get("PayFailed"), World.Text("UI/Messages/Alert/Label"));
         Commands.Click("UI/Messages/Alert/OK");
         Assert.Equal("Sale", World.ScreenName);
         Assert.Equal(0, SaleAddition.NewPack);
@@ -79,15 +78,15 @@ public class StoreTests
         World.ToMenu();
         GameController.PlusPlayerExp(1000);
         Commands.Click("UI/Messages/Alert/OK");
-        Assert.Equal("PayForAK47", World.Text("UI/Messages/Conform/Label"));
+        Assert.Equal(Localization.Get("PayForAK47"), World.Text("UI/Messages/Conform/Label"));
         Commands.Click("UI/Messages/Conform/Cancel");
         Assert.Equal(-1, SaleAddition.AK47);
 
         GameController.PlusPlayerExp(9100);
         Commands.Click("UI/Messages/Alert/OK");
-        Assert.Equal("PayForRPD", World.Text("UI/Messages/Conform/Label"));
+        Assert.Equal(Localization.Get("PayForRPD"), World.Text("UI/Messages/Conform/Label"));
         Commands.Click("UI/Messages/Conform/OK");
-        Assert.Equal("PayFailed", World.Text("UI/Messages/Alert/Label"));
+        Assert.Equal(Localization.Get("PayFailed"), World.Text("UI/Messages/Alert/Label"));
         Commands.Click("UI/Messages/Alert/OK");
         Assert.Equal(1, SaleAddition.RPD);
 
@@ -100,7 +99,7 @@ public class StoreTests
         Commands.Click("UI/ChooseGun/Back");
         Commands.Click("UI/Map/Map01");
         Commands.Click("UI/Mission/Continue");
-        Assert.Equal("PayForP90", World.Text("UI/Messages/Conform/Label"));
+        Assert.Equal(Localization.Get("PayForP90"), World.Text("UI/Messages/Conform/Label"));
         Commands.Click("UI/Messages/Conform/Cancel");
         Assert.Equal(-1, SaleAddition.P90);
     }
@@ -134,7 +133,7 @@ public class StoreTests
         Commands.Click("UI/MainMenu/Sale/SaleMonitor");
         OpenIAB.payForTests = true;
         Commands.Click("UI/Sale/New/Buy");
-        Assert.Equal("PaySucceed", World.Text("UI/Messages/Alert/Label"));
+        Assert.Equal(Localization.Get("PaySucceed"), World.Text("UI/Messages/Alert/Label"));
         Commands.Click("UI/Messages/Alert/OK");
         Assert.Equal("MainMenu", World.ScreenName);
         Assert.Equal(-1, SaleAddition.NewPack);
