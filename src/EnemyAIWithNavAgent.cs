@@ -24,6 +24,9 @@ public class EnemyAIWithNavAgent : HumanoidEnemyDamageHandler, IEnemyAI, IBase {
     }
 
     public float MoveSpeed = 4;
+    // MoveSpeed with the map's doubling from Awake, given back to a recovering, thawed or pooled
+    // enemy.
+    float mapMoveSpeed;
     public float DamageSpeedRecoveryDuration = 2;
 
 
@@ -118,7 +121,8 @@ public class EnemyAIWithNavAgent : HumanoidEnemyDamageHandler, IEnemyAI, IBase {
         if (GameController.CurrentPlayingMap == GameMap.DailyMap) {
             r = 2;
         }
-        Agent.speed = MoveSpeed * r;
+        mapMoveSpeed = MoveSpeed * r;
+        Agent.speed = mapMoveSpeed;
         Agent.acceleration = MoveSpeed * r;
     }
 
@@ -170,8 +174,8 @@ public class EnemyAIWithNavAgent : HumanoidEnemyDamageHandler, IEnemyAI, IBase {
         foreach( Transform t in _transform) {
             t.localPosition = Vector3.zero;
         }
-        // The base speed is restored without the DailyMap doubling applied in Awake.
-        Agent.speed = MoveSpeed;
+        // The speed is restored with the DailyMap doubling applied in Awake.
+        Agent.speed = mapMoveSpeed;
         Agent.velocity = Vector3.zero;
         // The pooled body is parked far off the map so it cannot be targeted or collided with
         // while inactive.
@@ -323,7 +327,7 @@ public class EnemyAIWithNavAgent : HumanoidEnemyDamageHandler, IEnemyAI, IBase {
                 vp_Timer.In(DamageSpeedRecoveryDuration, () => {
                     // A freeze or death during recovery must not be undone when the timer fires.
                     if (AIState != EnemyAIState.Dead && AIState != EnemyAIState.Freezing) {
-                        Agent.speed = MoveSpeed;
+                        Agent.speed = mapMoveSpeed;
                         AIState = EnemyAIState.Init;
                     }
                 }, damageRecoverHandler);
@@ -332,6 +336,7 @@ public class EnemyAIWithNavAgent : HumanoidEnemyDamageHandler, IEnemyAI, IBase {
     }
 
     vp_Timer.Handle damageRecoverHandler = new vp_Timer.Handle();
+    vp_Timer.Handle attackHandler = new vp_Timer.Handle();
 
     private object lockObj = new object();
     public virtual void PlayerCauseDamage(float damage, bool isHeadShot = false) {
@@ -374,10 +379,10 @@ public class EnemyAIWithNavAgent : HumanoidEnemyDamageHandler, IEnemyAI, IBase {
             currentSurvivorTarget.ZombieCauseDamage(AttackDamage);
             if (currentSurvivorTarget.isAlive) {
                 if ((currentSurvivorTarget.SurvivorTransform.position - _transform.position).sqrMagnitude <= AttackRange * AttackRange) {
-                    // The scheduled timers keep no handle, so a pending call can still fire after
-                    // a freeze or death. The state check at the top is what stops it from
-                    // attacking.
-                    vp_Timer.In(AttackFrequency, DoAttackTargetSurvivor);
+                    // The attack timers share one handle, so an attack started again replaces the
+                    // pending call rather than adding a second chain. A pending call can still fire
+                    // after a freeze or death; the state check at the top stops it from attacking.
+                    vp_Timer.In(AttackFrequency, DoAttackTargetSurvivor, attackHandler);
                     return;
                 }
             }
@@ -385,7 +390,7 @@ public class EnemyAIWithNavAgent : HumanoidEnemyDamageHandler, IEnemyAI, IBase {
             vp_Timer.In(AttackFrequency, () => {
                 currentSurvivorTarget = null;
                 AIState = EnemyAIState.Init;
-            });
+            }, attackHandler);
 
         }
     }
@@ -399,13 +404,13 @@ public class EnemyAIWithNavAgent : HumanoidEnemyDamageHandler, IEnemyAI, IBase {
             AIState = EnemyAIState.Attacking;
             currentBuildingTarget.Damage(AttackDamage);
             if (currentBuildingTarget.isAlive) {
-                vp_Timer.In(AttackFrequency, DoAttackTargetBuilding);
+                vp_Timer.In(AttackFrequency, DoAttackTargetBuilding, attackHandler);
             }
             else {
                 vp_Timer.In(AttackFrequency, () => {
                     currentBuildingTarget = null;
                     AIState = EnemyAIState.Init;
-                });
+                }, attackHandler);
 
             }
         }
@@ -428,7 +433,7 @@ public class EnemyAIWithNavAgent : HumanoidEnemyDamageHandler, IEnemyAI, IBase {
             }
             else {
                 AIState = EnemyAIState.Init;
-                Agent.speed = MoveSpeed;
+                Agent.speed = mapMoveSpeed;
                 // Retargets straight away so the enemy does not wait out the refresh countdown
                 // after a thaw.
                 RefreshTheTarget();

@@ -53,6 +53,11 @@ public class GameTests
         WaitFor(() => zombie.currentAIState == EnemyAIState.Attacking);
         Assert.Equal(1, doctor.EnemiesCount);
         Assert.True((zombie.transform.position - doctor.transform.position).magnitude <= zombie.AttackRange);
+        // A hit on the attacker starts its blows again instead of adding a second run of them.
+        Commands.Wait(0.5f);
+        Commands.Shoot("Zombie", 1, false);
+        Commands.Wait(0.7f);
+        Assert.True(doctor.isAlive);
         WaitFor(() => !doctor.isAlive, 4);
         WaitFor(() => zombie.GetComponent<NavMeshAgent>().destination == GamingManager.BaseBuilding.BuildingPosition, 3);
         WaitFor(() => World.ScreenName == "Revive");
@@ -69,7 +74,14 @@ public class GameTests
         GameController.StartTheGame();
         WaitFor(() => World.ScreenName == "Gaming", 5);
         var zombie = Enemy("Zombie");
-        Assert.Equal(2 * zombie.MoveSpeed, zombie.GetComponent<NavMeshAgent>().speed);
+        var agent = zombie.GetComponent<NavMeshAgent>();
+        Assert.Equal(2 * zombie.MoveSpeed, agent.speed);
+        Commands.Shoot("Zombie", 1, false);
+        Commands.Wait(2.1f);
+        Assert.Equal(2 * zombie.MoveSpeed, agent.speed);
+        GamingManager.DoFreezeEnemies(true);
+        GamingManager.DoFreezeEnemies(false);
+        Assert.Equal(2 * zombie.MoveSpeed, agent.speed);
     }
 
     [Fact]
