@@ -380,8 +380,8 @@ public class ChooseGunUIState : UIState
             }
         }
         // Four entries are taken as visible at once, so the scroll range is the rest. With 10
-        // entries and the shown one at index 6, the drag amount is 5/6. With four or fewer, the
-        // divisor is zero or negative and Clamp01 pins the result.
+        // entries and the shown one at index 6, the drag amount is 5/6. With four or fewer, nothing
+        // scrolls and the drag amount is 0.
         activedCount -= 4;
         if (equipedIndex > 0)
         {
@@ -389,7 +389,7 @@ public class ChooseGunUIState : UIState
         }
         scrollView.UpdatePosition();
         scrollView.ResetPosition();
-        scrollView.SetDragAmount(Mathf.Clamp01((float)equipedIndex / activedCount), .5f, false);
+        scrollView.SetDragAmount(activedCount > 0 ? Mathf.Clamp01((float)equipedIndex / activedCount) : 0, .5f, false);
         if (CurrentShowingGun == null)
         {
             // With nothing selected, the first pooled entry is selected by default.
@@ -571,15 +571,17 @@ public class ChooseGunUIState : UIState
 
     void ReplaceEquipedGunsAt(int index, GunModel toReplace)
     {
-        // When the slot is occupied, the old gun is unequipped first so only one gun per slot is
-        // flagged equipped. Otherwise the gun is inserted at that index.
-        if (equipedGuns.Count > index)
+        // The equipped gun of the same type is unequipped first so only one gun per slot is
+        // flagged equipped. The gun goes in at its slot index, or at the end while a slot before
+        // it is empty.
+        int old = equipedGuns.FindIndex(g => g.GunType == toReplace.GunType);
+        if (old >= 0)
         {
-            equipedGuns[index].IsEquiped = false;
-            equipedGuns.RemoveAt(index);
+            equipedGuns[old].IsEquiped = false;
+            equipedGuns.RemoveAt(old);
         }
         toReplace.IsEquiped = true;
-        equipedGuns.Insert(index, toReplace);
+        equipedGuns.Insert(Mathf.Min(index, equipedGuns.Count), toReplace);
     }
 
     void UpgradeCurrentShowingGun()
@@ -746,7 +748,10 @@ public class ChooseGunUIState : UIState
             // The panel goes to the empty state before the game starts, so no shop UI stays
             // active.
             _machine.changeState<EmptyUIState>(true);
-            toturial.Reset = true;
+            if (toturial != null)
+            {
+                toturial.Reset = true;
+            }
             GameController.StartTheGame();
         }
     }
@@ -755,6 +760,8 @@ public class ChooseGunUIState : UIState
     {
         itemPrefab = null;
         itemsCache.Clear();
+        SaleAddition.RefreshGuns -= SaleAddition_RefreshGuns;
+        SaleAddition.RefreshItems -= SaleAddition_RefreshItems;
     }
 
     public void OnBackButtonClicked()

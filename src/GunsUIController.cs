@@ -385,14 +385,15 @@ public class GunsUIController : MonoBehaviour {
 	}
 	
 	void ReplaceEquipedGunsAt(int index, GunModel toReplace){
-		// When the slot is filled, the old gun is unequipped first, so no two guns in one slot
-		// stay flagged. When it is empty, index must not exceed Count, or Insert throws.
-		if(EquipedGuns.Count > index){
-			EquipedGuns[index].IsEquiped = false;
-			EquipedGuns.RemoveAt(index);
+		// The equipped gun of the same type is unequipped first, so no two guns in one slot stay
+		// flagged. The gun goes in at its slot index, or at the end while a slot before it is empty.
+		int old = EquipedGuns.FindIndex(delegate(GunModel g) { return g.GunType == toReplace.GunType; });
+		if(old >= 0){
+			EquipedGuns[old].IsEquiped = false;
+			EquipedGuns.RemoveAt(old);
 		} 
 		toReplace.IsEquiped = true;
-		EquipedGuns.Insert(index, toReplace);
+		EquipedGuns.Insert(Mathf.Min(index, EquipedGuns.Count), toReplace);
 	}
 	
 	
@@ -468,7 +469,7 @@ public class GunsUIController : MonoBehaviour {
 		}
 		
 		
-		if(CurrentShowingGun.IsPurchased && gun != null){
+		if(CurrentShowingGun.IsPurchased){
 			if(CurrentShowingGun.CurrentLevel  < CurrentShowingGun.MaxLevel){
 				UpgradeLabel.text = string.Format("{0:N0}", CurrentShowingGun.CurrentUpgradePrice);
 			}else{

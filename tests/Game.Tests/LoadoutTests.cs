@@ -71,6 +71,11 @@ public class LoadoutTests
         var preview = GameObject.Find("UI/ChooseGun/ViewPortCamera/Anchor/pt01(Clone)").transform;
         Commands.Drag("UI/ChooseGun/DragViewPort", 30, 0);
         Assert.NotEqual(0f, preview.localEulerAngles.y);
+
+        // Four entries all fit, so the list stays at its start.
+        Object.FindObjectOfType<ChooseGunUIState>().items.Add(GameController.GamingItems["Xhp02"]);
+        Commands.Click("UI/ChooseGun/Tabs/Items");
+        Assert.Equal(0f, Object.FindObjectOfType<UIScrollView>().dragAmount.x);
         Assert.Empty(StandIn.errors);
     }
 
@@ -169,6 +174,19 @@ public class LoadoutTests
         Commands.Click(Grid + "000/Equip");
         Assert.Equal("cfq01", state.EquipedGunsUISprite[1].spriteName);
         Assert.False(xDataPrefs.Get<bool>("Guns", "cfq03IsEquiped", true));
+
+        // With only the sniper rifle equipped, the RPG is equipped and then keeps its slot.
+        xDataPrefs.Set("Guns", "cfq01IsEquiped", false);
+        xDataPrefs.Set("Guns", "hjt01IsEquiped", false);
+        xDataPrefs.SaveAll();
+        Reopen(dir);
+        state = Object.FindObjectOfType<ChooseGunUIState>();
+        Commands.Click("UI/ChooseGun/Tabs/RPG");
+        Commands.Click(Grid + "000/Equip");
+        Commands.Click("UI/ChooseGun/Tabs/SecondaryGun");
+        Commands.Click(Grid + "000/Equip");
+        Assert.Equal(new[] { "jjq01", "cfq01", "hjt01" }, System.Array.ConvertAll(state.EquipedGunsUISprite, s => s.spriteName));
+        Assert.True(xDataPrefs.Get<bool>("Guns", "hjt01IsEquiped", false));
     }
 
     static void StartTheGame()
@@ -193,6 +211,11 @@ public class LoadoutTests
         StartTheGame();
         Assert.Contains(LoadingManager.loadingSceneName, new[] { "Map01", "Map02" });
         Assert.False(DailyUtility.DailyAvliable());
+
+        // A loadout screen without a tutorial starts too.
+        Open("Map01", true);
+        Object.FindObjectOfType<ChooseGunUIState>().toturial = null;
+        StartTheGame();
     }
 
     [Fact]
