@@ -354,8 +354,8 @@ public class FacebookUtils
     }
 
     /// <summary>
-    /// Pairs the rows of the two result sets by position: row i of query1 is merged with row i of
-    /// query2. The output has Min(o1.Count, o2.Count) rows, so 5 scores and 4 users give 4 entries.
+    /// Merges each row of query1 with the row of query2 whose uid is its user_id, in query1's order.
+    /// A score whose user query2 did not return is left out, so 5 scores and 4 users give 4 entries.
     /// The two queries must return different column names, because Add throws on a duplicate key.
     /// </summary>
     private void AnalyzeScores(List<JSONObject> scores, string multiquery, Action onComplete)
@@ -369,11 +369,13 @@ public class FacebookUtils
             // Cleared only when a reply arrives, so the old list stays readable while the request
             // runs.
             scores.Clear();
-            for (int i = 0; i < Mathf.Min(o1.Count, o2.Count); i++)
+            for (int i = 0; i < o1.Count; i++)
             {
                 JSONObject obj = new JSONObject();
                 foreach (JSONNode node in o1[i].ToFBDict()) obj.Add(node.Key, node.Value);
-                foreach (JSONNode node in o2[i].ToFBDict()) obj.Add(node.Key, node.Value);
+                System.Object user = o2.Find(o => o.ToFBDict()["uid"].ToString() == obj["user_id"].ToString());
+                if (user == null) continue;
+                foreach (JSONNode node in user.ToFBDict()) obj.Add(node.Key, node.Value);
                 scores.Add(obj);
             }
             Debug.Log("The count of Scores is " + scores.Count);
@@ -394,7 +396,7 @@ public class FacebookUtils
             Debug.Log("GetAllScores...");
             JSONObjectCollection json = new JSONObjectCollection();
             json.Add("query1", "SELECT user_id, value FROM score WHERE app_id = app() ORDER BY value DESC");
-            json.Add("query2", "SELECT name, pic_square FROM user WHERE uid IN (SELECT user_id FROM #query1)");
+            json.Add("query2", "SELECT uid, name, pic_square FROM user WHERE uid IN (SELECT user_id FROM #query1)");
             string multiquery = Multiquery(json);
             AnalyzeScores(AllScores, multiquery, onComplete);
         }
@@ -410,7 +412,7 @@ public class FacebookUtils
             Debug.Log("GetFriendsScores...");
             JSONObjectCollection json = new JSONObjectCollection();
             json.Add("query1", "SELECT user_id, value FROM score WHERE (user_id IN (SELECT uid2 FROM friend WHERE uid1 = me()) OR user_id = me()) AND app_id = app() ORDER BY value DESC");
-            json.Add("query2", "SELECT name, pic_square FROM user WHERE uid IN (SELECT user_id FROM #query1)");
+            json.Add("query2", "SELECT uid, name, pic_square FROM user WHERE uid IN (SELECT user_id FROM #query1)");
             string multiquery = Multiquery(json);
             AnalyzeScores(FriendsScores, multiquery, onComplete);
         }

@@ -2,8 +2,7 @@
 // Facebook), written for this project: a plain local stand-in, not the vendor's code. It runs
 // "SELECT cols FROM table [WHERE cond] [ORDER BY col [DESC]] [LIMIT n]" over FBGraph's tables
 // (user, friend, score), with AND/OR, =, !=, <, >, IN (list or sub-select), me(), app(), and
-// multiqueries ({"query1":"...","query2":"... #query1"}). With no ORDER BY, a WHERE that is one
-// "col IN (SELECT ...)" keeps the sub-select's order, so the rows of two queries pair by position.
+// multiqueries ({"query1":"...","query2":"... #query1"}). With no ORDER BY, rows come in table order.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -16,7 +15,7 @@ namespace Facebook
 {
     internal class Fql
     {
-        class Cond { public Func<Row, bool> test; public string inCol; public List<string> inList; }
+        class Cond { public Func<Row, bool> test; }
 
         readonly Dictionary<string, List<Row>> named = new Dictionary<string, List<Row>>();
         List<string> toks; int pos;
@@ -70,8 +69,6 @@ namespace Facebook
                 bool desc = Accept("DESC"); if (!desc) Accept("ASC");
                 rows = desc ? rows.OrderByDescending(r => Get(r, col), Comparer) : rows.OrderBy(r => Get(r, col), Comparer);
             }
-            else if (where != null && where.inCol != null)
-                rows = rows.OrderBy(r => where.inList.IndexOf(Str(Get(r, where.inCol))));
             if (Accept("LIMIT")) rows = rows.Take(int.Parse(Next(), CultureInfo.InvariantCulture));
             return rows.Select(r => cols.Contains("*") ? new Row(r) : cols.ToDictionary(c => c, c => Get(r, c))).ToList();
         }
@@ -93,7 +90,6 @@ namespace Facebook
         Cond Prim()
         {
             if (Accept("(")) { Cond inner = Or(); Expect(")"); return new Cond { test = inner.test }; }
-            string col = Peek;
             Func<Row, object> left = Operand();
             if (Accept("IN"))
             {
@@ -103,7 +99,7 @@ namespace Facebook
                     list = Select().Select(r => Str(r.Values.First())).ToList();
                 else { list = new List<string>(); do list.Add(Str(Operand()(null))); while (Accept(",")); }
                 Expect(")");
-                return new Cond { test = r => list.Contains(Str(left(r))), inCol = col, inList = list };
+                return new Cond { test = r => list.Contains(Str(left(r))) };
             }
             string op = Next();
             Func<Row, object> right = Operand();

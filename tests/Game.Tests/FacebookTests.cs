@@ -174,7 +174,7 @@ public class FacebookTests
         Assert.Equal(900, FBGraph.scores["100001"]);
 
         utils.GetAllScores(null);
-        Assert.Equal(new[] { "Alice", "Player", "Bob" }, utils.AllScores.Select(s => (string)s["name"]));
+        Assert.Equal(new[] { "Alice:1200", "Player:900", "Bob:800" }, utils.AllScores.Select(s => s["name"] + ":" + s["value"]));
         FBGraph.scores["999"] = 5000;
         utils.GetFriendsScores(null);
         Assert.Equal(new object[] { 1200, 900, 800 }, utils.FriendsScores.Select(s => s["value"]));
