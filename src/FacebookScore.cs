@@ -24,19 +24,21 @@ public class FacebookScore : MonoBehaviour
 
     string id;
 
+    static readonly List<string> initedNow = new List<string>();
+
     DateTime? dt;
 
     bool IsInited
     {
         get
         {
-            // For data version "1.0" this always reads false, so the new-friend reward panel is
-            // shown again.
-            if (string.Equals("1.0", GameController.DataVersion)) return false;
+            // For data version "1.0" the stored flags are not read, so the new-friend reward panel
+            // is shown again until it is taken in this run.
+            if (string.Equals("1.0", GameController.DataVersion)) return initedNow.Contains(id);
 
             return xDataPrefs.Get<bool>("Facebook", string.Format("IsInited_{0}", id));
         }
-        set { xDataPrefs.Set("Facebook", string.Format("IsInited_{0}", id), value); }
+        set { initedNow.Add(id); xDataPrefs.Set("Facebook", string.Format("IsInited_{0}", id), value); }
     }
 
     DateTime SendDT

@@ -123,6 +123,14 @@ public class FacebookTests
         World.Restart(dir);
         Assert.Null(GameObject.Find(Grid + "Row0/New"));
         Assert.Equal(200u, GameController.PlayerCash);
+
+        // A save from data version 1.0 offers the reward once more, and only once.
+        xDataPrefs.Set("UserDocument", "Version", "1.0");
+        World.Restart(dir);
+        Commands.Click(Grid + "Row0/New/Button");
+        ReopenMenu();
+        Assert.Null(GameObject.Find(Grid + "Row0/New"));
+        Assert.Equal(300u, GameController.PlayerCash);
     }
 
     [Fact]
