@@ -113,7 +113,7 @@ namespace IAP
         {
             IAPInitialize.IEvents.Add(this);
         }
-        protected virtual void OnDestory()
+        protected virtual void OnDestroy()
         {
             IAPInitialize.IEvents.Remove(this);
         }

@@ -10,7 +10,7 @@ namespace IAP
             gameObject.SetActive(IAPInitialize.IsReady);
             IAPInitialize.OnReady += OnReady;
         }
-        protected virtual void Destory()
+        protected virtual void OnDestroy()
         {
             IAPInitialize.OnReady -= OnReady;
         }

@@ -141,7 +141,7 @@ namespace IAP
                 get
                 {
                     Regex rx = new Regex(@"(\(.*\))", RegexOptions.Singleline | RegexOptions.IgnoreCase);
-                    return rx.Replace(_Title, string.Empty).Trim();
+                    return rx.Replace(_Title ?? string.Empty, string.Empty).Trim();
                 }
             }
             public string Description { get { return _Description; } }
