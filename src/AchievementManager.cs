@@ -56,8 +56,8 @@ public class AchievementManager : MonoBehaviour {
 	void Awake() {
         if (m_Instance != null)
         {
-            // Removes only the component; the line below still marks its object persistent.
-            Destroy(this);
+            Destroy(gameObject);
+            return;
         }
 
         DontDestroyOnLoad(this.gameObject);

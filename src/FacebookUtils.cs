@@ -534,8 +534,8 @@ public class FacebookUtils
             }
         };
         var query = new JSONObjectCollection();
-        // The score is sent as text produced by float.ToString.
-        query.Add("score", score.ToString());
+        // The score is sent as invariant text, with "." as decimal separator whatever the locale.
+        query.Add("score", score.ToString(System.Globalization.CultureInfo.InvariantCulture));
         FBExt.API("/me/scores", HttpMethod.POST, onCallback, query);
     }
 
