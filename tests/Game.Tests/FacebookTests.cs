@@ -123,6 +123,14 @@ public class FacebookTests
         World.Restart(dir);
         Assert.Null(GameObject.Find(Grid + "Row0/New"));
         Assert.Equal(200u, GameController.PlayerCash);
+
+        // A save from data version 1.0 offers the reward once more, and only once.
+        xDataPrefs.Set("UserDocument", "Version", "1.0");
+        World.Restart(dir);
+        Commands.Click(Grid + "Row0/New/Button");
+        ReopenMenu();
+        Assert.Null(GameObject.Find(Grid + "Row0/New"));
+        Assert.Equal(300u, GameController.PlayerCash);
     }
 
     [Fact]
@@ -174,7 +182,7 @@ public class FacebookTests
         Assert.Equal(900, FBGraph.scores["100001"]);
 
         utils.GetAllScores(null);
-        Assert.Equal(new[] { "Alice", "Player", "Bob" }, utils.AllScores.Select(s => (string)s["name"]));
+        Assert.Equal(new[] { "Alice:1200", "Player:900", "Bob:800" }, utils.AllScores.Select(s => s["name"] + ":" + s["value"]));
         FBGraph.scores["999"] = 5000;
         utils.GetFriendsScores(null);
         Assert.Equal(new object[] { 1200, 900, 800 }, utils.FriendsScores.Select(s => s["value"]));
