@@ -150,6 +150,7 @@ public class ICT {
 			start = -1f;
 			fix = 0f;
 			isPause = false;
+			isPause2 = false;
 		}
 	}
 
@@ -159,6 +160,8 @@ public class ICT {
 		}
 		if (Enabled && !isPause) {
 			Debug.Log ("[ICT] Pause.");
+			// A temporary pause is undone first, so this pause takes its place.
+			Resume2 ();
 			isPause = true;
 			fix = time - fix;
 		}

@@ -77,6 +77,10 @@ public class LoadingHelper :MonoBehaviour{
             } while (wait);
         }
 
+        // Cleared so the next load without a request falls back to the start scene; before the
+        // callback, so a load it requests keeps its scene.
+        LoadingManager.loadingSceneName = null;
+
         if (LoadingManager.afterLoaded != null)
 		{
 			try
@@ -86,8 +90,5 @@ public class LoadingHelper :MonoBehaviour{
 		}
 
 		Destroy(gameObject);
-
-        // Cleared so the next load without a request falls back to the start scene.
-        LoadingManager.loadingSceneName = null;
     }
 }

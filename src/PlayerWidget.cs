@@ -5,7 +5,7 @@ using UnityEngine;
 public class PlayerWidget : MonoBehaviour
 {
     public UIInput PlayerNameInput;
-    void Start()
+    void Awake()
     {
         // Falls back to a UIInput on the same object when none is assigned.
         if (PlayerNameInput == null) PlayerNameInput = GetComponent<UIInput>();

@@ -77,7 +77,7 @@ public class TweenLong : UITweener {
         // Starts from the number currently shown, so a retarget mid-tween continues smoothly.
         twn.from = twn.currentNum;
         twn.to = targetNum;
-        float time = (speedPerSecond != 0L) ? Mathf.Abs((float)((twn.to - twn.from) / speedPerSecond)) : 0f;
+        float time = (speedPerSecond != 0L) ? Mathf.Abs((float)(twn.to - twn.from) / speedPerSecond) : 0f;
         time = Mathf.Min(time, 2.0f);
         twn.duration = time;
 

@@ -58,9 +58,10 @@ public class UIPanelSwitcher
     public static void AlphaHide(GameObject[] froms, float delay, Action onComplete = null)
     {
         UICamera cam = UICamera.current;
-        // Each active panel gets its own tween and callback, so with several active panels the
-        // callback body, including onComplete, runs once per panel. Inactive panels are skipped,
-        // and if none is active onComplete never runs.
+        // Each active panel gets its own tween, but only the first tweened panel gets the
+        // callback, so onComplete runs once however many panels fade. Inactive panels are
+        // skipped, and if none is active onComplete runs at once.
+        bool first = false;
         for (int i = froms.Length - 1; i >= 0; i--)
         {
             if (!froms[i].activeInHierarchy)
@@ -74,6 +75,11 @@ public class UIPanelSwitcher
 
             UITweener tween = TweenAlpha.Begin(froms[i], duration, 0);
             tween.delay = delay;
+            if (first)
+            {
+                continue;
+            }
+            first = true;
             EventDelegate.Add(tween.onFinished, () =>
             {
                 if (cam != null)
@@ -91,6 +97,10 @@ public class UIPanelSwitcher
                     onComplete();
                 }
             }, true);
+        }
+        if (!first && onComplete != null)
+        {
+            onComplete();
         }
     }
 
@@ -138,8 +148,8 @@ public class UIPanelSwitcher
     {
         UICamera cam = UICamera.current;
         // Only the first tweened panel gets the completion callback, so onComplete runs once
-        // however many panels slide out. If none is active, it never runs and the camera is never
-        // disabled.
+        // however many panels slide out. If none is active, it runs at once and the camera is
+        // never disabled.
         bool first = false;
         for (int i = froms.Length - 1; i >= 0; i--)
         {
@@ -173,6 +183,10 @@ public class UIPanelSwitcher
                     }
                 }, true);
             }
+        }
+        if (!first && onComplete != null)
+        {
+            onComplete();
         }
     }
 }

@@ -15,6 +15,36 @@ public class FoundationTests
     }
 
     [Fact]
+    public void ALoadRequestedWhenALoadEndsLoadsItsOwnScene()
+    {
+        World.Start();
+        LoadingManager.LoadLevel("Map01", true, null, null, () => LoadingManager.LoadLevel("Map02"));
+        StandIn.Run(1f);
+        Assert.Equal("Map02", StandIn.LoadedScene);
+    }
+
+    [Fact]
+    public void TimersCountOnlyTheirRunningTimeThroughPausesAndRestarts()
+    {
+        World.Start();
+        int fired = 0;
+        var timer = InitCoroutine.Timer(1f, () => fired++, ICTType.Loop);
+        timer.Start();
+        timer.Pause2();
+        timer.Restart();
+        StandIn.Run(1.2f);
+        Assert.Equal(1, fired);
+        timer.Pause2();
+        timer.Pause();
+        StandIn.Run(2f);
+        timer.Start();
+        StandIn.Run(0.5f);
+        Assert.Equal(1, fired);
+        StandIn.Run(0.5f);
+        Assert.Equal(2, fired);
+    }
+
+    [Fact]
     public void ThePlayersNameIsSavedAndReadBackByTheNextRun()
     {
         var dir = World.Start();

@@ -78,6 +78,9 @@ public class MenuTests
         Assert.Equal("cash", NGUITools.lastPlayedClip.name);
         Commands.Settle();
         Assert.Equal("150", World.Text("UI/PlayerInfo/Cash"));
+        GameController.PlusOrMinusPlayerCash(5);
+        StandIn.Run(0.2f);
+        Assert.InRange(int.Parse(World.Text("UI/PlayerInfo/Cash")), 151, 154);
 
         var bar = GameObject.Find("UI/PlayerInfo/Exp").GetComponent<UISprite>();
         GameController.PlusPlayerExp(600);
@@ -105,6 +108,28 @@ public class MenuTests
 
         Commands.Type("UI/MainMenu/PlayerName", "Bob");
         Assert.Equal("Bob", GameController.PlayerName);
+        var input = new GameObject("Name").AddComponent<UIInput>();
+        input.gameObject.AddComponent<PlayerWidget>();
+        Assert.Equal("Bob", input.value);
+    }
+
+    [Fact]
+    public void APanelSwitchShowsItsTargetOnceFromAnyNumberOfShownPanels()
+    {
+        World.ToMenu();
+        Commands.Click("UI/MainMenu/Store");
+        var store = GameObject.Find("UI/Store");
+        var menu = GameObject.Find("UI/MainMenu");
+        var empty = GameObject.Find("UI").transform.Find("Empty").gameObject;
+        int shown = 0;
+        UIPanelSwitcher.AlphaSwitch(new[] { menu, store }, empty, () => shown++);
+        Commands.Settle();
+        Assert.True(empty.activeInHierarchy && !menu.activeInHierarchy && !store.activeInHierarchy);
+        Assert.Equal(1, shown);
+        UIPanelSwitcher.AlphaSwitch(menu, store, () => shown++);
+        Commands.Settle();
+        Assert.True(store.activeInHierarchy);
+        Assert.Equal(2, shown);
     }
 
     [Fact]
