@@ -105,8 +105,8 @@ public static class GameController
             return (uint)(playerCash >> 8);
         }
         private set {
-            // Example: 100 is stored as 25601. Values of 2^56 or above would lose their top bits.
-            playerCash = (value << 8) + 1;
+            // Example: 100 is stored as 25601.
+            playerCash = ((ulong)value << 8) + 1;
             xDataPrefs.Set("UserDocument", "PlayerCash", playerCash);
         }
     }
@@ -123,7 +123,7 @@ public static class GameController
         }
         private set
         {
-            playerDiamond = (value << 8) + 1;
+            playerDiamond = ((ulong)value << 8) + 1;
             xDataPrefs.Set("UserDocument", "PlayerDiamond", playerDiamond);
         }
     }
@@ -182,7 +182,7 @@ public static class GameController
             {
                 playerLevel--;
             }
-            playerExp = (value << 8) + 1;
+            playerExp = ((ulong)value << 8) + 1;
             xDataPrefs.Set("UserDocument", "PlayerExp", playerExp);
         }
     }
@@ -342,14 +342,18 @@ public static class GameController
     public static bool GameStarted = false;
 
     /// <summary>
-    /// Loaded in Init, so it keeps its default true until some other lazy property has loaded the
-    /// save.
+    /// Loaded in Init, so the first read loads the save when no other lazy property has.
     /// </summary>
     static bool showToturial = true;
     public static bool ShowToturial{
-        get{ return showToturial; }
+        get{
+            if(string.IsNullOrEmpty(dataVersion)){
+                Init();
+            }
+            return showToturial;
+        }
         set{
-            if(showToturial != value){
+            if(ShowToturial != value){
                 showToturial = value;
                 xDataPrefs.Set("UserDocument", "ShowToturial", showToturial);
             }
