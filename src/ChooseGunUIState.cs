@@ -442,7 +442,7 @@ public class ChooseGunUIState : UIState
     {
         UIMessage.ShowConform(string.Format(Localization.Get("PurchaseGunWithCoinsConfrom"), baseItem.Price, Localization.Get(baseItem.ID)), (obj) =>
         {
-            if (obj == UIMessage.ConformEnum.Confrom)
+            if (obj == UIMessage.ConformEnum.OK)
             {
                 if (GameController.PlusOrMinusPlayerCash(-baseItem.Price))
                 {
@@ -469,7 +469,7 @@ public class ChooseGunUIState : UIState
                 {
                     UIMessage.ShowNotEnoughCoins((con) =>
                     {
-                        if (con == UIMessage.ConformEnum.Confrom)
+                        if (con == UIMessage.ConformEnum.OK)
                         {
                             _machine.changeState<IAPUIState>(false);
                         }
@@ -488,7 +488,7 @@ public class ChooseGunUIState : UIState
         int diamonds = GameController.ConverCashToDiamond(gun.Price);
         UIMessage.ShowConform(string.Format(Localization.Get("PurchaseGunWithDiamonsConfrom"), diamonds, Localization.Get(gun.ID)), (obj) =>
         {
-            if (obj == UIMessage.ConformEnum.Confrom)
+            if (obj == UIMessage.ConformEnum.OK)
             {
                 if (GameController.PlusOrMinusPlayerDiamond(-diamonds))
                 {
@@ -502,7 +502,7 @@ public class ChooseGunUIState : UIState
                 {
                     UIMessage.ShowNotEnoughDiamons((con) =>
                     {
-                        if (con == UIMessage.ConformEnum.Confrom)
+                        if (con == UIMessage.ConformEnum.OK)
                         {
                             _machine.changeState<IAPUIState>(false);
                         }
@@ -530,7 +530,7 @@ public class ChooseGunUIState : UIState
     {
         UIMessage.ShowConform(string.Format(Localization.Get("EquipedNowAfterPurchase")), (obj) =>
         {
-            if (obj == UIMessage.ConformEnum.Confrom)
+            if (obj == UIMessage.ConformEnum.OK)
             {
                 EquipCurrentShowingGun();
             }
@@ -588,7 +588,7 @@ public class ChooseGunUIState : UIState
     {
         UIMessage.ShowConform(string.Format(Localization.Get("UpgradeGunConfrom"), CurrentShowingGun.CurrentUpgradePrice, Localization.Get(CurrentShowingGun.ID)), (obj) =>
         {
-            if (obj == UIMessage.ConformEnum.Confrom)
+            if (obj == UIMessage.ConformEnum.OK)
             {
                 if (GameController.PlusOrMinusPlayerCash(-CurrentShowingGun.CurrentUpgradePrice))
                 {
@@ -604,7 +604,7 @@ public class ChooseGunUIState : UIState
                 {
                     UIMessage.ShowNotEnoughCoins((con) =>
                     {
-                        if (con == UIMessage.ConformEnum.Confrom)
+                        if (con == UIMessage.ConformEnum.OK)
                         {
                             _machine.changeState<IAPUIState>(false);
                         }

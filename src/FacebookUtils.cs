@@ -2,11 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Hashtable = System.Collections.Hashtable;
-using JSONObject = System.Collections.Generic.Dictionary<string, object>;
-using JsonArray = System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>;
-using JSONNode = System.Collections.Generic.KeyValuePair<string, object>;
-using JSONObjectCollection = System.Collections.Generic.Dictionary<string, string>;
 using Facebook;
 using LitJson;
 
@@ -22,9 +17,9 @@ public class FacebookUtils
     private bool isInviting;
     List<System.Object> AppUserInMyFriends = new List<System.Object>();
     List<System.Object> AllMyFriends = new List<System.Object>();
-    public List<JSONObject> AllScores = new List<JSONObject>();
-    public List<JSONObject> FriendsScores = new List<JSONObject>();
-    public List<JSONObject> FriendsAndScores = new List<JSONObject>();
+    public List<Dictionary<string, object>> AllScores = new List<Dictionary<string, object>>();
+    public List<Dictionary<string, object>> FriendsScores = new List<Dictionary<string, object>>();
+    public List<Dictionary<string, object>> FriendsAndScores = new List<Dictionary<string, object>>();
 
     public FacebookUtils()
     {
@@ -49,7 +44,7 @@ public class FacebookUtils
     /// #query1"}. Keys and values are inserted as they are, so a query must not contain a double
     /// quote or a backslash. An empty dictionary gives "{}".
     /// </summary>
-    private string Multiquery(JSONObjectCollection dict)
+    private string Multiquery(Dictionary<string, string> dict)
     {
         var s = new List<string>();
         foreach (KeyValuePair<string, string> node in dict)
@@ -87,7 +82,7 @@ public class FacebookUtils
             {
                 isSharing = false;
                 Debug.Log("ShareToMyWall:");
-                JSONObject fbObj;
+                Dictionary<string, object> fbObj;
                 if (result.TryParse(out fbObj))
                 {
                     // An "id" in the reply means the post was created; other replies are ignored
@@ -119,7 +114,7 @@ public class FacebookUtils
 
     private void FeedFrictionless(FacebookDelegate onCallback)
     {
-        var query = new JSONObjectCollection();
+        var query = new Dictionary<string, string>();
         query.Add("message", Localization.Get("FB-Share-Message"));
         query.Add("link", FacebookInitialize.AppLink);
         FBExt.API("/me/feed", HttpMethod.POST, onCallback, query);
@@ -127,8 +122,7 @@ public class FacebookUtils
 
     private void FeedDialog(FacebookDelegate onCallback)
     {
-        string link = FacebookInitialize.AppLink;
-        FB.Feed(string.Empty, link
+        FB.Feed(string.Empty, FacebookInitialize.AppLink
             , Localization.Get("FB-Share-Name")
             , Localization.Get("FB-Share-Caption")
             , Localization.Get("FB-Share-Description")
@@ -169,7 +163,7 @@ public class FacebookUtils
             {
                 isPosting = false;
                 Debug.Log("PostToMyWall:");
-                JSONObject fbObj;
+                Dictionary<string, object> fbObj;
                 if (result.TryParse(out fbObj))
                 {
                     if (fbObj.ContainsKey("id"))
@@ -213,7 +207,7 @@ public class FacebookUtils
             FacebookDelegate onCallback = delegate(FBResult result)
             {
                 Debug.Log("GetAppUserInMyFriends:");
-                JSONObject fbObj;
+                Dictionary<string, object> fbObj;
                 if (result.TryParse(out fbObj))
                 {
                     AppUserInMyFriends.Clear();
@@ -221,7 +215,7 @@ public class FacebookUtils
                     Debug.Log("The latest count of AppUserInMyFriends is " + AppUserInMyFriends.Count);
                 }
             };
-            var query = new JSONObjectCollection();
+            var query = new Dictionary<string, string>();
             // Keeps only friends who use the app (is_app_user = 1).
             query.Add("q", "SELECT uid, name, pic_square FROM user WHERE uid IN (SELECT uid2 FROM friend WHERE uid1 = me()) AND is_app_user = 1");
             FBExt.API("/fql", HttpMethod.GET, onCallback, query);
@@ -242,7 +236,7 @@ public class FacebookUtils
             FacebookDelegate onCallback = delegate(FBResult result)
             {
                 Debug.Log("GetAllMyFriends:");
-                JSONObject fbObj;
+                Dictionary<string, object> fbObj;
                 if (result.TryParse(out fbObj))
                 {
                     AllMyFriends.Clear();
@@ -251,7 +245,7 @@ public class FacebookUtils
                     GetAllMyFriendsFBImage();
                 }
             };
-            var query = new JSONObjectCollection();
+            var query = new Dictionary<string, string>();
             query.Add("q", "SELECT uid, name, pic_square FROM user WHERE uid IN (SELECT uid2 FROM friend WHERE uid1 = me())");
             FBExt.API("/fql", HttpMethod.GET, onCallback, query);
             return AllMyFriends;
@@ -270,7 +264,7 @@ public class FacebookUtils
             {
                 isInviting = false;
                 Debug.Log("InviteMyFriends:");
-                JSONObject fbObj;
+                Dictionary<string, object> fbObj;
                 if (result.TryParse(out fbObj))
                 {
                     if (fbObj.ContainsKey("cancelled"))
@@ -307,7 +301,7 @@ public class FacebookUtils
             {
                 isInviting = false;
                 Debug.Log("InviteMyFriend:");
-                JSONObject fbObj;
+                Dictionary<string, object> fbObj;
                 if (result.TryParse(out fbObj))
                 {
                     if (fbObj.ContainsKey("cancelled"))
@@ -334,12 +328,12 @@ public class FacebookUtils
     /// <summary>
     /// Runs a query through /fql. onComplete is called only when the reply parses as a JSON object.
     /// </summary>
-    private void FQL(string multiquery, Action<JSONObject> onComplete)
+    private void FQL(string multiquery, Action<Dictionary<string, object>> onComplete)
     {
         FacebookDelegate onCallback = delegate(FBResult result)
         {
             Debug.Log("FQL:");
-            JSONObject fbObj;
+            Dictionary<string, object> fbObj;
             if (result.TryParse(out fbObj))
             {
                 if (onComplete != null)
@@ -348,7 +342,7 @@ public class FacebookUtils
                 }
             }
         };
-        var query = new JSONObjectCollection();
+        var query = new Dictionary<string, string>();
         query.Add("q", multiquery);
         FBExt.API("/fql", HttpMethod.GET, onCallback, query);
     }
@@ -358,25 +352,25 @@ public class FacebookUtils
     /// A score whose user query2 did not return is left out, so 5 scores and 4 users give 4 entries.
     /// The two queries must return different column names, because Add throws on a duplicate key.
     /// </summary>
-    private void AnalyzeScores(List<JSONObject> scores, string multiquery, Action onComplete)
+    private void AnalyzeScores(List<Dictionary<string, object>> scores, string multiquery, Action onComplete)
     {
-        FQL(multiquery, delegate (JSONObject response)
+        FQL(multiquery, delegate (Dictionary<string, object> response)
         {
             Debug.Log("AnalyzeScores:");
             List<System.Object> data = response["data"].ToFBList();
-            List<System.Object> o1 = data[0].ToFBDict()["fql_result_set"].ToFBList();
-            List<System.Object> o2 = data[1].ToFBDict()["fql_result_set"].ToFBList();
+            List<System.Object> scoreRows = data[0].ToFBDict()["fql_result_set"].ToFBList();
+            List<System.Object> userRows = data[1].ToFBDict()["fql_result_set"].ToFBList();
             // Cleared only when a reply arrives, so the old list stays readable while the request
             // runs.
             scores.Clear();
-            for (int i = 0; i < o1.Count; i++)
+            for (int i = 0; i < scoreRows.Count; i++)
             {
-                JSONObject obj = new JSONObject();
-                foreach (JSONNode node in o1[i].ToFBDict()) obj.Add(node.Key, node.Value);
-                System.Object user = o2.Find(o => o.ToFBDict()["uid"].ToString() == obj["user_id"].ToString());
+                Dictionary<string, object> entry = new Dictionary<string, object>();
+                foreach (KeyValuePair<string, object> node in scoreRows[i].ToFBDict()) entry.Add(node.Key, node.Value);
+                System.Object user = userRows.Find(o => o.ToFBDict()["uid"].ToString() == entry["user_id"].ToString());
                 if (user == null) continue;
-                foreach (JSONNode node in user.ToFBDict()) obj.Add(node.Key, node.Value);
-                scores.Add(obj);
+                foreach (KeyValuePair<string, object> node in user.ToFBDict()) entry.Add(node.Key, node.Value);
+                scores.Add(entry);
             }
             Debug.Log("The count of Scores is " + scores.Count);
             if (onComplete != null)
@@ -394,10 +388,10 @@ public class FacebookUtils
         if (FacebookInitialize.IsLoggedIn)
         {
             Debug.Log("GetAllScores...");
-            JSONObjectCollection json = new JSONObjectCollection();
-            json.Add("query1", "SELECT user_id, value FROM score WHERE app_id = app() ORDER BY value DESC");
-            json.Add("query2", "SELECT uid, name, pic_square FROM user WHERE uid IN (SELECT user_id FROM #query1)");
-            string multiquery = Multiquery(json);
+            Dictionary<string, string> queries = new Dictionary<string, string>();
+            queries.Add("query1", "SELECT user_id, value FROM score WHERE app_id = app() ORDER BY value DESC");
+            queries.Add("query2", "SELECT uid, name, pic_square FROM user WHERE uid IN (SELECT user_id FROM #query1)");
+            string multiquery = Multiquery(queries);
             AnalyzeScores(AllScores, multiquery, onComplete);
         }
     }
@@ -410,10 +404,10 @@ public class FacebookUtils
         if (FacebookInitialize.IsLoggedIn)
         {
             Debug.Log("GetFriendsScores...");
-            JSONObjectCollection json = new JSONObjectCollection();
-            json.Add("query1", "SELECT user_id, value FROM score WHERE (user_id IN (SELECT uid2 FROM friend WHERE uid1 = me()) OR user_id = me()) AND app_id = app() ORDER BY value DESC");
-            json.Add("query2", "SELECT uid, name, pic_square FROM user WHERE uid IN (SELECT user_id FROM #query1)");
-            string multiquery = Multiquery(json);
+            Dictionary<string, string> queries = new Dictionary<string, string>();
+            queries.Add("query1", "SELECT user_id, value FROM score WHERE (user_id IN (SELECT uid2 FROM friend WHERE uid1 = me()) OR user_id = me()) AND app_id = app() ORDER BY value DESC");
+            queries.Add("query2", "SELECT uid, name, pic_square FROM user WHERE uid IN (SELECT user_id FROM #query1)");
+            string multiquery = Multiquery(queries);
             AnalyzeScores(FriendsScores, multiquery, onComplete);
         }
     }
@@ -428,46 +422,45 @@ public class FacebookUtils
         if (FacebookInitialize.IsLoggedIn)
         {
             Debug.Log("GetFriendsAndScores...");
-            JSONObjectCollection json = new JSONObjectCollection();
-            json.Add("query1", "SELECT uid, name, pic_square FROM user WHERE uid IN (SELECT uid2 FROM friend WHERE uid1 = me()) OR uid = me() ORDER BY uid");
-            json.Add("query2", "SELECT user_id, value FROM score WHERE user_id IN (SELECT uid FROM #query1) AND app_id = app() ORDER BY value DESC");
-            string multiquery = Multiquery(json);
-            FQL(multiquery, delegate (JSONObject response)
+            Dictionary<string, string> queries = new Dictionary<string, string>();
+            queries.Add("query1", "SELECT uid, name, pic_square FROM user WHERE uid IN (SELECT uid2 FROM friend WHERE uid1 = me()) OR uid = me() ORDER BY uid");
+            queries.Add("query2", "SELECT user_id, value FROM score WHERE user_id IN (SELECT uid FROM #query1) AND app_id = app() ORDER BY value DESC");
+            string multiquery = Multiquery(queries);
+            FQL(multiquery, delegate (Dictionary<string, object> response)
             {
                 Debug.Log("GetFriendsAndScores:");
                 List<System.Object> data = response["data"].ToFBList();
-                List<System.Object> o1 = data[0].ToFBDict()["fql_result_set"].ToFBList();
-                List<System.Object> o2 = data[1].ToFBDict()["fql_result_set"].ToFBList();
+                List<System.Object> userRows = data[0].ToFBDict()["fql_result_set"].ToFBList();
+                List<System.Object> scoreRows = data[1].ToFBDict()["fql_result_set"].ToFBList();
                 FriendsAndScores.Clear();
-                Dictionary<string, JSONObject> infoDict = new Dictionary<string, JSONObject>();
+                Dictionary<string, Dictionary<string, object>> infoDict = new Dictionary<string, Dictionary<string, object>>();
                 List<string> uids = new List<string>();
-                for (int i = 0; i < o1.Count; i++)
+                for (int i = 0; i < userRows.Count; i++)
                 {
-                    JSONObject infoObj = o1[i].ToFBDict();
+                    Dictionary<string, object> infoObj = userRows[i].ToFBDict();
                     string uid = infoObj["uid"].ToString();
                     // Add throws if a uid repeats; query1 returns each user once.
                     infoDict.Add(uid, infoObj);
                     uids.Add(uid);
                 }
-                JSONObject obj = new JSONObject();
-                for (int i = 0; i < o2.Count; i++)
+                for (int i = 0; i < scoreRows.Count; i++)
                 {
-                    JSONObject itemObj = new JSONObject();
-                    JSONObject scoreObj = o2[i].ToFBDict();
-                    foreach (JSONNode node in scoreObj) itemObj.Add(node.Key, node.Value);
+                    Dictionary<string, object> itemObj = new Dictionary<string, object>();
+                    Dictionary<string, object> scoreObj = scoreRows[i].ToFBDict();
+                    foreach (KeyValuePair<string, object> node in scoreObj) itemObj.Add(node.Key, node.Value);
                     string uid = scoreObj["user_id"].ToString();
                     // The lookup works because query2 only selects user_ids that query1 returned.
-                    foreach (JSONNode node in infoDict[uid]) itemObj.Add(node.Key, node.Value);
+                    foreach (KeyValuePair<string, object> node in infoDict[uid]) itemObj.Add(node.Key, node.Value);
                     // Whatever is left in uids after this loop has no score.
                     uids.Remove(uid);
                     FriendsAndScores.Add(itemObj);
                 }
                 foreach (string uid in uids)
                 {
-                    JSONObject itemObj = new JSONObject();
+                    Dictionary<string, object> itemObj = new Dictionary<string, object>();
                     itemObj.Add("user_id", uid);
                     itemObj.Add("value", -1);
-                    foreach (JSONNode node in infoDict[uid]) itemObj.Add(node.Key, node.Value);
+                    foreach (KeyValuePair<string, object> node in infoDict[uid]) itemObj.Add(node.Key, node.Value);
                     FriendsAndScores.Add(itemObj);
                 }
                 Debug.Log("The count of FriendsAndScores is " + FriendsAndScores.Count);
@@ -489,10 +482,10 @@ public class FacebookUtils
         {
             Debug.Log("InitMyScore...");
             FBExt.API("/me/score", HttpMethod.GET, delegate (FBResult result) {
-                JSONObject fbObj;
+                Dictionary<string, object> fbObj;
                 if (result.TryParse(out fbObj))
                 {
-                    Debug.Log(string.Format("InitMyScore:"));
+                    Debug.Log("InitMyScore:");
                     List<System.Object> data = fbObj["data"].ToFBList();
                     // An empty data list means no score is stored for this player.
                     if (data.Count == 0)
@@ -520,20 +513,20 @@ public class FacebookUtils
     /// </summary>
     private void reportScore(float score, Action<bool> callback = null)
     {
-        Debug.Log(string.Format("ReportScore..."));
+        Debug.Log("ReportScore...");
         FacebookDelegate onCallback = delegate (FBResult result)
         {
             Debug.Log("ReportScore:");
-            bool b;
-            if (result.TryParse(out b))
+            bool success;
+            if (result.TryParse(out success))
             {
                 if (callback != null)
                 {
-                    callback(b);
+                    callback(success);
                 }
             }
         };
-        var query = new JSONObjectCollection();
+        var query = new Dictionary<string, string>();
         // The score is sent as invariant text, with "." as decimal separator whatever the locale.
         query.Add("score", score.ToString(System.Globalization.CultureInfo.InvariantCulture));
         FBExt.API("/me/scores", HttpMethod.POST, onCallback, query);
@@ -547,7 +540,7 @@ public class FacebookUtils
             FacebookDelegate onCallback = delegate(FBResult result)
             {
                 Debug.Log("DeleteRequest:");
-                JSONObject fbObj;
+                Dictionary<string, object> fbObj;
                 if (result.TryParse(out fbObj))
                 {
                 }
@@ -564,7 +557,7 @@ public class FacebookUtils
     private void GetAllMyFriendsFBImage()
     {
         AllMyFriends.ForEach(delegate (System.Object obj) {
-            JSONObject fbObj = obj.ToFBDict();
+            Dictionary<string, object> fbObj = obj.ToFBDict();
             string uid = fbObj["uid"].ToString();
             string name = fbObj["name"].ToString();
             string url = fbObj["pic_square"].ToString();

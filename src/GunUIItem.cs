@@ -100,7 +100,7 @@ public class GunUIItem : AbstractUIItem
         {
             UIMessage.ShowConform(Localization.Get("msg-lowlevelpurchasewithdiamond"), result =>
             {
-                if(result == UIMessage.ConformEnum.Affirm)
+                if(result == UIMessage.ConformEnum.OK)
                 {
                     OnPurchaseWithDiamondButtonClicked(null);
                 }

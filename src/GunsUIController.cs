@@ -288,7 +288,7 @@ public class GunsUIController : MonoBehaviour {
 
 	public void PurchaseWithCoins(BaseItemModel baseItem, AbstractUIItem uiItem){
 		UIMessage.ShowConform(string.Format(Localization.Get("PurchaseGunWithCoinsConfrom"), baseItem.Price, Localization.Get(baseItem.ID)), delegate(UIMessage.ConformEnum obj) {
-			if(obj ==  UIMessage.ConformEnum.Yes){
+			if(obj ==  UIMessage.ConformEnum.OK){
 				// Cash is only deducted after the player confirms; a failed deduction leads to the
 				// store prompt.
 				bool succed = GameController.PlusOrMinusPlayerCash(-baseItem.Price);
@@ -307,7 +307,7 @@ public class GunsUIController : MonoBehaviour {
 					}
 				}else{
 					UIMessage.ShowNotEnoughCoins(delegate(UIMessage.ConformEnum con) {
-						if(con == UIMessage.ConformEnum.Yes){
+						if(con == UIMessage.ConformEnum.OK){
 							if(controller != null){
 								controller.ShowIAPs(true);
 							}
@@ -322,7 +322,7 @@ public class GunsUIController : MonoBehaviour {
 		// The diamond price comes from the coin price, so both always follow the same Price.
 		int diamonds = GameController.ConverCashToDiamond(gun.Price);
 		UIMessage.ShowConform(string.Format(Localization.Get("PurchaseGunWithDiamonsConfrom"), diamonds, Localization.Get(gun.ID)), delegate(UIMessage.ConformEnum obj) {
-			if(obj ==  UIMessage.ConformEnum.Yes){
+			if(obj ==  UIMessage.ConformEnum.OK){
 				bool succed = GameController.PlusOrMinusPlayerDiamond(-diamonds);
 				if(succed){
 					gun.IsPurchased = true;
@@ -331,7 +331,7 @@ public class GunsUIController : MonoBehaviour {
 					EquipedNowAfterPurchase();
 				}else{
 					UIMessage.ShowNotEnoughDiamons(delegate(UIMessage.ConformEnum con) {
-						if(con == UIMessage.ConformEnum.Yes){
+						if(con == UIMessage.ConformEnum.OK){
 							if(controller != null){
 								controller.ShowIAPs(true);
 							}
@@ -344,7 +344,7 @@ public class GunsUIController : MonoBehaviour {
 
 	void EquipedNowAfterPurchase(){
 		UIMessage.ShowConform(string.Format(Localization.Get("EquipedNowAfterPurchase")), delegate(UIMessage.ConformEnum obj) {
-			if(obj == UIMessage.ConformEnum.Yes){
+			if(obj == UIMessage.ConformEnum.OK){
 				EquipCurrentShowingGun();
 			}
 		});
@@ -401,7 +401,7 @@ public class GunsUIController : MonoBehaviour {
 		// The upgrade price is read before the level goes up, so the confirmed amount is the one
 		// charged.
 		UIMessage.ShowConform(string.Format(Localization.Get("UpgradeGunConfrom"), CurrentShowingGun.CurrentUpgradePrice, Localization.Get(CurrentShowingGun.ID)), delegate(UIMessage.ConformEnum obj) {
-			if(obj ==  UIMessage.ConformEnum.Yes){
+			if(obj ==  UIMessage.ConformEnum.OK){
 				bool succed = GameController.PlusOrMinusPlayerCash(-CurrentShowingGun.CurrentUpgradePrice);
 				
 				if(succed){
@@ -412,7 +412,7 @@ public class GunsUIController : MonoBehaviour {
 					if(!CurrentShowingGun.IsEquiped) EquipedNowAfterPurchase();
 				}else{
 					UIMessage.ShowNotEnoughCoins(delegate(UIMessage.ConformEnum con) {
-						if(con == UIMessage.ConformEnum.Yes){
+						if(con == UIMessage.ConformEnum.OK){
 							if(controller != null){
 								controller.ShowIAPs(true);
 							}

@@ -148,7 +148,7 @@ public class ReviewsView : MonoBehaviour {
 	/// <param name="index">对话框点击的按钮下标.</param>
 	private void OnCallBack (UIMessage.ConformEnum index) {
 		//评价
-		if (index == UIMessage.ConformEnum.Agree) {
+		if (index == UIMessage.ConformEnum.OK) {
 			flag = 1;
 			time = string.Empty;
 			Application.OpenURL ("http://play.google.com/store/apps/details?id=" + BundleIdentifier);
@@ -173,8 +173,8 @@ public class ReviewsView : MonoBehaviour {
 			flag = -1;
 			time = DateTime.Now.ToString ();
 		}
-		// Agree invokes the callback after the thanks alert closes instead of here.
-		if (index != UIMessage.ConformEnum.Agree) {
+		// OK invokes the callback after the thanks alert closes instead of here.
+		if (index != UIMessage.ConformEnum.OK) {
 		//弹窗结束(结束回调)
 			if (_onComplete != null) {
 				_onComplete();

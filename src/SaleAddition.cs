@@ -50,7 +50,7 @@ public class SaleAddition
         {
             UIMessage.ShowConform("PayForP90", "PayNow", "PayNever", (buy) =>
             {
-                if (buy == UIMessage.ConformEnum.Affirm)
+                if (buy == UIMessage.ConformEnum.OK)
                 {
                     Purchase(IAPSKU.SaleP90);
                 }
@@ -86,7 +86,7 @@ public class SaleAddition
         {
             UIMessage.ShowConform("PayForAK47", "PayNow", "PayNever", (buy) =>
             {
-                if (buy == UIMessage.ConformEnum.Affirm)
+                if (buy == UIMessage.ConformEnum.OK)
                 {
                     Purchase(IAPSKU.SaleAK47);
                 }
@@ -122,7 +122,7 @@ public class SaleAddition
         {
             UIMessage.ShowConform("PayForRPD", "PayNow", "PayNever", (buy) =>
             {
-                if (buy == UIMessage.ConformEnum.Affirm)
+                if (buy == UIMessage.ConformEnum.OK)
                 {
                     Purchase(IAPSKU.SalePRD);
                 }

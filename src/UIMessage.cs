@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class UIMessage : MonoBehaviour
 {
-    public enum ConformEnum { OK, Cancel, Confrom = OK, Yes = OK, Affirm = OK, Agree = OK }
+    public enum ConformEnum { OK, Cancel }
     public static bool mIsDirty = true;
     protected static UIMessage m_Instance;
     public static UIMessage Instance { get { return m_Instance; } }
