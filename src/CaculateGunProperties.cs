@@ -22,18 +22,12 @@ public class CaculateGunProperties
 
     public static float CaculateTulletDamage(int gunLevel, float baseDamage)
     {
-        float damage = 0;
-        damage = baseDamage * (1f + 0.05f * gunLevel);
-
-        return damage;
+        return baseDamage * (1f + 0.05f * gunLevel);
     }
 
     public static float CaculateTulletFrequencyPerMin(int gunLevel, float baseFrequencyPerMin)
     {
-        float frequency = 0;
-        frequency = baseFrequencyPerMin + gunLevel * 10;
-
-        return frequency;
+        return baseFrequencyPerMin + gunLevel * 10;
     }
 
     public static int CaculateGunMaxAmmo(int gunLevel, int baseMaxAmmo, GunTypes gunType)
@@ -78,9 +72,6 @@ public class CaculateGunProperties
 
     public static int CaculateUpgradeProce(int currentGunLevel, float upgradeParameter)
     {
-        int price = 0;
-        price = Mathf.RoundToInt(100 * (1 + upgradeParameter/10)*Mathf.Pow((1 + currentGunLevel),2));
-
-        return price;
+        return Mathf.RoundToInt(100 * (1 + upgradeParameter/10)*Mathf.Pow((1 + currentGunLevel),2));
     }
 }

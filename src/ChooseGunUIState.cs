@@ -59,7 +59,7 @@ public class ChooseGunUIState : UIState
         base.begin();
         // The list is hidden before the first switch tween fades it back in.
         scrollView.panel.alpha = 0;
-        if (SniperRiftToggle.value == true)
+        if (SniperRiftToggle.value)
         {
             SetShowingGuns(GunTypes.SniperRifle);
             PlaySwitchTween();
@@ -95,8 +95,8 @@ public class ChooseGunUIState : UIState
                     // inactive, which loads its resources before the match.
                     equipedGuns.ForEach(gun =>
                     {
-                        GameObject g = Resources.Load("Guns/" + gun.ID) as GameObject;
-                        GameObject go = Instantiate(g) as GameObject;
+                        GameObject prefab = Resources.Load("Guns/" + gun.ID) as GameObject;
+                        GameObject go = Instantiate(prefab) as GameObject;
                         if (go != null)
                         {
                             Debug.Log(go.name);
@@ -330,16 +330,16 @@ public class ChooseGunUIState : UIState
 
     void CreateOneNewGunItem()
     {
-        GameObject go = Instantiate(itemPrefab, new Vector3(gridTransfrom.position.x, gridTransfrom.position.y, gridTransfrom.position.z), gridTransfrom.rotation) as GameObject;
+        GameObject go = Instantiate(itemPrefab, gridTransfrom.position, gridTransfrom.rotation) as GameObject;
         go.transform.parent = gridTransfrom;
         go.transform.localScale = Vector3.one;
         go.SetActive(true);
         // The three-digit name keeps new entries in the same order as the initial name sort, for
         // example 007 after 006.
         go.name = String.Format("{0:000}", currentItemsCacheCount);
-        GunUIItem _item = go.GetComponent<GunUIItem>();
-        _item.controller = this;
-        itemsCache.Add(_item);
+        GunUIItem uiItem = go.GetComponent<GunUIItem>();
+        uiItem.controller = this;
+        itemsCache.Add(uiItem);
         currentItemsCacheCount++;
     }
 
@@ -366,7 +366,7 @@ public class ChooseGunUIState : UIState
         // Waits one frame so entry activations settle before the scroll view is measured.
         yield return 0;
         int activedCount = 0;
-        int equipedIndex = 0;
+        int shownIndex = 0;
         for (int i = itemsCache.Count - 1; i >= 0; i--)
         {
             itemsCache[i].RefreshUI();
@@ -376,20 +376,20 @@ public class ChooseGunUIState : UIState
             }
             if (CurrentShowingGun != null && CurrentShowingGun == itemsCache[i].Item)
             {
-                equipedIndex = i;
+                shownIndex = i;
             }
         }
         // Four entries are taken as visible at once, so the scroll range is the rest. With 10
         // entries and the shown one at index 6, the drag amount is 5/6. With four or fewer, nothing
         // scrolls and the drag amount is 0.
         activedCount -= 4;
-        if (equipedIndex > 0)
+        if (shownIndex > 0)
         {
-            equipedIndex--;
+            shownIndex--;
         }
         scrollView.UpdatePosition();
         scrollView.ResetPosition();
-        scrollView.SetDragAmount(activedCount > 0 ? Mathf.Clamp01((float)equipedIndex / activedCount) : 0, .5f, false);
+        scrollView.SetDragAmount(activedCount > 0 ? Mathf.Clamp01((float)shownIndex / activedCount) : 0, .5f, false);
         if (CurrentShowingGun == null)
         {
             // With nothing selected, the first pooled entry is selected by default.
@@ -440,9 +440,9 @@ public class ChooseGunUIState : UIState
 
     public void PurchaseWithCoins(BaseItemModel baseItem, AbstractUIItem uiItem)
     {
-        UIMessage.ShowConform(string.Format(Localization.Get("PurchaseGunWithCoinsConfrom"), baseItem.Price, Localization.Get(baseItem.ID)), (obj) =>
+        UIMessage.ShowConform(string.Format(Localization.Get("PurchaseGunWithCoinsConfrom"), baseItem.Price, Localization.Get(baseItem.ID)), (result) =>
         {
-            if (obj == UIMessage.ConformEnum.OK)
+            if (result == UIMessage.ConformEnum.OK)
             {
                 if (GameController.PlusOrMinusPlayerCash(-baseItem.Price))
                 {
@@ -486,9 +486,9 @@ public class ChooseGunUIState : UIState
         // The diamond price is derived from the coin price, so both currencies follow the same gun
         // price.
         int diamonds = GameController.ConverCashToDiamond(gun.Price);
-        UIMessage.ShowConform(string.Format(Localization.Get("PurchaseGunWithDiamonsConfrom"), diamonds, Localization.Get(gun.ID)), (obj) =>
+        UIMessage.ShowConform(string.Format(Localization.Get("PurchaseGunWithDiamonsConfrom"), diamonds, Localization.Get(gun.ID)), (result) =>
         {
-            if (obj == UIMessage.ConformEnum.OK)
+            if (result == UIMessage.ConformEnum.OK)
             {
                 if (GameController.PlusOrMinusPlayerDiamond(-diamonds))
                 {
@@ -528,9 +528,9 @@ public class ChooseGunUIState : UIState
 
     void EquipedNowAfterPurchase()
     {
-        UIMessage.ShowConform(string.Format(Localization.Get("EquipedNowAfterPurchase")), (obj) =>
+        UIMessage.ShowConform(string.Format(Localization.Get("EquipedNowAfterPurchase")), (result) =>
         {
-            if (obj == UIMessage.ConformEnum.OK)
+            if (result == UIMessage.ConformEnum.OK)
             {
                 EquipCurrentShowingGun();
             }
@@ -586,9 +586,9 @@ public class ChooseGunUIState : UIState
 
     void UpgradeCurrentShowingGun()
     {
-        UIMessage.ShowConform(string.Format(Localization.Get("UpgradeGunConfrom"), CurrentShowingGun.CurrentUpgradePrice, Localization.Get(CurrentShowingGun.ID)), (obj) =>
+        UIMessage.ShowConform(string.Format(Localization.Get("UpgradeGunConfrom"), CurrentShowingGun.CurrentUpgradePrice, Localization.Get(CurrentShowingGun.ID)), (result) =>
         {
-            if (obj == UIMessage.ConformEnum.OK)
+            if (result == UIMessage.ConformEnum.OK)
             {
                 if (GameController.PlusOrMinusPlayerCash(-CurrentShowingGun.CurrentUpgradePrice))
                 {
@@ -699,8 +699,8 @@ public class ChooseGunUIState : UIState
         // Unloads the previous preview's assets after its object is destroyed, before the next one
         // is loaded.
         Resources.UnloadUnusedAssets();
-        GameObject obj = Resources.Load("Items/" + id) as GameObject;
-        GameObject go = Instantiate(obj, ViewPortCameraAnchor.position, ViewPortCameraAnchor.rotation) as GameObject;
+        GameObject prefab = Resources.Load("Items/" + id) as GameObject;
+        GameObject go = Instantiate(prefab, ViewPortCameraAnchor.position, ViewPortCameraAnchor.rotation) as GameObject;
         // The preview goes on layer 31, presumably the one the viewport camera renders.
         vp_Layer.Set(go, 31);
         currentShowingGunModelTran = go.transform;
@@ -710,11 +710,10 @@ public class ChooseGunUIState : UIState
 
     void DragViewPort(GameObject o, Vector2 delta)
     {
-        float x = delta.x;
         Vector3 localRotation = currentShowingGunModelTran.localEulerAngles;
         // Turns 30 degrees per drag unit per second, scaled by frame time so speed does not depend
         // on frame rate.
-        localRotation.y -= x * Time.deltaTime * 30f;
+        localRotation.y -= delta.x * Time.deltaTime * 30f;
         currentShowingGunModelTran.localEulerAngles = localRotation;
     }
 

@@ -39,8 +39,7 @@ public static class GameController
         // version the save came from.
         xDataPrefs.Set("UserDocument", "Version", GAME_VERSION);
         showToturial = xDataPrefs.Get<bool>("UserDocument", "ShowToturial", true);
-        float def = 0.0f;
-        aimSensitivity = xDataPrefs.Get<float>("UserDocument", "AimSensitivity", def);
+        aimSensitivity = xDataPrefs.Get<float>("UserDocument", "AimSensitivity", 0f);
     }
     /// <summary>游戏数据版本号，读取本地化数据</summary>
     public static string DataVersion
@@ -128,14 +127,14 @@ public static class GameController
         }
     }
 
-    public static bool PlusOrMinusPlayerCash(int arg) {
-        // Refuses spending below zero. A positive arg adds with uint wraparound, so overflow is
+    public static bool PlusOrMinusPlayerCash(int amount) {
+        // Refuses spending below zero. A positive amount adds with uint wraparound, so overflow is
         // not checked.
-        if (arg < 0 && (int)PlayerCash + arg < 0)
+        if (amount < 0 && (int)PlayerCash + amount < 0)
         {
             return false;
         }
-        PlayerCash += (uint)arg;
+        PlayerCash += (uint)amount;
         xDataPrefs.SaveAll();
 
         return true;
@@ -147,13 +146,13 @@ public static class GameController
         return (cash + 99) / 100;
     }
 
-    public static bool PlusOrMinusPlayerDiamond(int arg)
+    public static bool PlusOrMinusPlayerDiamond(int amount)
     {
-        if (arg < 0 && (long)PlayerDiamond + arg < 0)
+        if (amount < 0 && (long)PlayerDiamond + amount < 0)
         {
             return false;
         }
-        PlayerDiamond += (uint)arg;
+        PlayerDiamond += (uint)amount;
         xDataPrefs.SaveAll();
 
         return true;
@@ -174,11 +173,11 @@ public static class GameController
         private set {
             // Level is recalculated from scratch in either direction. Example: LevelExp(1) is 200,
             // so 250 experience gives level 1.
-            while (((uint)value) >= LevelExp(playerLevel + 1))
+            while (value >= LevelExp(playerLevel + 1))
             {
                 playerLevel++;
             }
-            while (((uint)value) < LevelExp(playerLevel))
+            while (value < LevelExp(playerLevel))
             {
                 playerLevel--;
             }
@@ -187,9 +186,9 @@ public static class GameController
         }
     }
 
-    public static void PlusPlayerExp(int arg) {
+    public static void PlusPlayerExp(int amount) {
         uint oldLevel = PlayerLevel;
-        PlayerExp += (uint)arg;
+        PlayerExp += (uint)amount;
         xDataPrefs.SaveAll();
         // Level-up effects run once per call, even when several levels are gained at once.
         if (oldLevel < PlayerLevel)
@@ -299,8 +298,7 @@ public static class GameController
         Array maps = Enum.GetValues(typeof(GameMap));
         // The upper bound is exclusive, so the last enum value is never chosen; with DailyMap
         // last, the daily map never picks itself.
-        GameMap rs = (GameMap)maps.GetValue(UnityEngine.Random.Range(0, maps.Length - 1));
-        return rs;
+        return (GameMap)maps.GetValue(UnityEngine.Random.Range(0, maps.Length - 1));
     }
 
     public static void StartTheGame() {

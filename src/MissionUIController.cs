@@ -48,9 +48,9 @@ public class MissionUIController : MonoBehaviour
     /// </summary>
     void OnSkip(MissionModel mm, MissionUIItem item)
     {
-        bool succe = false;
-        var newModel = MissionManager.Skip(mm, out succe);
-        if (succe)
+        bool success;
+        var newModel = MissionManager.Skip(mm, out success);
+        if (success)
         {
             item.Model = newModel;
             item.PlayOutAnimation(
@@ -85,8 +85,7 @@ public class MissionUIController : MonoBehaviour
             completedMissions[0].PlayCompleteAnimation();
         }
 
-        var newModel = MissionManager.Complete(mm);
-        item.Model = newModel;
+        item.Model = MissionManager.Complete(mm);
         // The one second delay lets the completion animation stay visible before the item slides
         // out.
         item.PlayOutAnimation(

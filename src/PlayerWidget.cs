@@ -14,8 +14,7 @@ public class PlayerWidget : MonoBehaviour
     }
     void OnEnable()
     {
-        string playName = GameController.PlayerName;
-        PlayerNameInput.value = playName;
+        PlayerNameInput.value = GameController.PlayerName;
     }
     void PlayrNameOnChange()
     {

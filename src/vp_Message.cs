@@ -13,7 +13,7 @@ public class vp_Message : vp_Event {
 
 	public void TrySend()
 	{
-		if (Send == null || Send.GetInvocationList().Any() == false)
+		if (Send == null || !Send.GetInvocationList().Any())
 			return;
 
 		this.Send();
@@ -49,14 +49,14 @@ public class vp_Message : vp_Event {
 		Send = Empty;
 	}
 
-	public override void Register(object t, string m, int v) {
-		// v indexes m_DelegateTypes, which holds only Sender, so any value other than 0 throws.
-		Send += (Sender)Delegate.CreateDelegate(m_DelegateTypes[v], t, m);
+	public override void Register(object target, string method, int variant) {
+		// variant indexes m_DelegateTypes, which holds only Sender, so any value other than 0 throws.
+		Send += (Sender)Delegate.CreateDelegate(m_DelegateTypes[variant], target, method);
 		Refresh();
 	}
 
-	public override void Unregister(object t) {
-		RemoveExternalMethodFromField(t, m_Fields[0]);
+	public override void Unregister(object target) {
+		RemoveExternalMethodFromField(target, m_Fields[0]);
 		Refresh();
 	}
 }
