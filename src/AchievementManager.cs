@@ -74,13 +74,13 @@ public class AchievementManager : MonoBehaviour {
     /// <summary>
     /// 奖励
     /// </summary>
-    public static bool Reward(AchievementModel reward)
+    public static bool Reward(AchievementModel achievement)
     {
         // Pays once: needs completion and no earlier reward; returns whether diamonds were given.
-        if (reward.IsCompleted && !reward.IsRewarded)
+        if (achievement.IsCompleted && !achievement.IsRewarded)
         {
-			GameController.PlusOrMinusPlayerDiamond(reward.Reward);
-            reward.IsRewarded = true;
+			GameController.PlusOrMinusPlayerDiamond(achievement.Reward);
+            achievement.IsRewarded = true;
             return true;
         }
         return false;

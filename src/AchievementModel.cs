@@ -114,9 +114,6 @@ public class AchievementModel {
             {
                 isCompleted = value;
 				xDataPrefs.Set("Achievements",Key + "IsCompleted",isCompleted);
-                if (isCompleted)
-                {
-                }
             }
         }
     }

@@ -13,9 +13,9 @@ public class PlayerInfo : MonoBehaviour {
 	private int purchasedGuns = 2;
 
 	void Awake () {
-		var tp = Singleton<PlayerInfo>.Instance;
+		var instance = Singleton<PlayerInfo>.Instance;
 		// Only the instance returned by Singleton survives; duplicates destroy their whole object.
-		if(tp != this) {
+		if(instance != this) {
 			Destroy(this.gameObject);
 			return;
 		}

@@ -53,7 +53,7 @@ public class ReviewsView : MonoBehaviour {
 	/// <summary>
 	/// 弹窗状态(1 已评) (0 启动) (-1 再评) (指定配置显示弹窗).
 	/// </summary>
-	private int flag { get { return xDataPrefs.Get<int> (xIndex, "flag"); } set { xDataPrefs.Set (xIndex, "flag", value); } }
+	private int state { get { return xDataPrefs.Get<int> (xIndex, "flag"); } set { xDataPrefs.Set (xIndex, "flag", value); } }
 
 	/// <summary>
 	/// 启动计数器(指定配置显示弹窗).
@@ -94,7 +94,7 @@ public class ReviewsView : MonoBehaviour {
 			//标记已经初始化.
 			isInited = true;
 			//重置变量.
-			flag = 0;
+			state = 0;
 			count = 0;
 			time = string.Empty;
 			xDataPrefs.Save (xIndex); 
@@ -108,28 +108,28 @@ public class ReviewsView : MonoBehaviour {
 	public void Run (Action onComplete) {
 		_onComplete = onComplete;
 		//状态
-		bool flag_show = false;
+		bool shown = false;
 		//再次评分(当前时间 - 记录时间 >= 默认延时时间 时弹窗).
-		if (this.flag == -1) {
+		if (this.state == -1) {
 			// Parses the text saved by DateTime.Now.ToString() under the current culture; throws
 			// if it does not parse.
 			if ((DateTime.Now - DateTime.Parse (time)).Days >= Days) {
-				flag_show = showAlert ();
+				shown = showAlert ();
 			}
 		}
 		//初始评分(启动次数 从 INIT 开始 直到 0 时弹窗 随后N次 必定是N的倍数 时弹窗)
-		else if (this.flag == 0) {
+		else if (this.state == 0) {
 			// Shows on launch Min, then every Count launches. Example: Min=3, Count=2 shows on
 			// launches 3, 5, 7.
 			int _count = count + 1 - Min;
 			if (_count == 0 || (_count > 0 && _count % Count == 0)) {
-				flag_show = showAlert ();
+				shown = showAlert ();
 			}
 		}
 		//递增评分计数器(该计数器应该在游戏启动后被记录，否者将会与预想的记录不同步).
 		count++;
 		//没有弹窗
-		if (!flag_show) {
+		if (!shown) {
 			//没有弹窗(回调)
 			if (_onComplete != null) {
 				_onComplete();
@@ -149,7 +149,7 @@ public class ReviewsView : MonoBehaviour {
 	private void OnCallBack (UIMessage.ConformEnum index) {
 		//评价
 		if (index == UIMessage.ConformEnum.OK) {
-			flag = 1;
+			state = 1;
 			time = string.Empty;
 			Application.OpenURL ("http://play.google.com/store/apps/details?id=" + BundleIdentifier);
             //结束
@@ -165,12 +165,12 @@ public class ReviewsView : MonoBehaviour {
 		//记得再评
 		else if (index == UIMessage.ConformEnum.Cancel) {
             // Cancel stops prompting only when OneOff is set; otherwise counting resumes.
-            flag = OneOff ? 1 :0;
+            state = OneOff ? 1 :0;
             time = string.Empty;
         }
 		//稍后再评
 		else {
-			flag = -1;
+			state = -1;
 			time = DateTime.Now.ToString ();
 		}
 		// OK invokes the callback after the thanks alert closes instead of here.

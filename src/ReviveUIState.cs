@@ -9,11 +9,11 @@ public class ReviveUIState : UIState
 
     public UITweener reviveNowTweener;
 
+    private ICT revivieTimer;
     /// <summary>
     /// Persisted in xDataPrefs, so it survives restarts; it stays false until the revive-now button
     /// is first clicked.
     /// </summary>
-    private ICT revivieTimer;
     private bool HasRevived
     {
         get { return xDataPrefs.Get<bool>("HasRevived", false); }
@@ -107,7 +107,7 @@ public class ReviveUIState : UIState
         revivieTimer.Pause();
         AdColonyInit.ShowV4VC(1, result =>
         {
-            if (result != true)
+            if (!result)
             {
                 revivieTimer.Start();
                 UIMessage.ShowDropDownMessage("Xhp07FreeFailed", null, false);

@@ -52,8 +52,8 @@ public class SocialController : MonoBehaviour {
 		if(Social.localUser != null){
 			// Authenticate and register a ProcessAuthentication callback
 			// This call needs to be made before we can proceed to other calls in the Social API
-			Social.localUser.Authenticate((bool b) => {
-				if (!b) {
+			Social.localUser.Authenticate((bool success) => {
+				if (!success) {
 					Debug.LogError("Failed to authenticate");
 				} else {
 					if (onComplete != null) onComplete();

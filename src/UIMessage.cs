@@ -104,9 +104,7 @@ public class UIMessage : MonoBehaviour
             DropDownMessageTweener.gameObject.SetActive(true);
             MessageModel m = DropDownMessageQueue[0];
 
-            string Msg = m.msg;
-
-            DropDownMessageLabel.text = Msg;
+            DropDownMessageLabel.text = m.msg;
 
             DropDownMessageTweener.ResetToBeginning();
             DropDownMessageTweener.Play(true);
@@ -123,9 +121,7 @@ public class UIMessage : MonoBehaviour
             DropDownMessageQueue[0].callBack();
         }
         DropDownMessageTweener.gameObject.SetActive(false);
-        MessageModel m = DropDownMessageQueue[0];
         DropDownMessageQueue.RemoveAt(0);
-        m = null;
 
     }
     public static void ShowAlert(string msg, System.Action callBack = null, bool isLocalized = true)
@@ -150,9 +146,7 @@ public class UIMessage : MonoBehaviour
 
             MessageModel m = AlertQueue[0];
 
-            string Msg = m.msg;
-
-            AlertLabel.text = Msg;
+            AlertLabel.text = m.msg;
             // Alert stays up until its OK button; the queue advances only after the hide animation
             // ends.
             UIPanelSwitcher.AlphaShow(Alert, 0f, null);
@@ -179,7 +173,6 @@ public class UIMessage : MonoBehaviour
         {
             m.callBack();
         }
-        m = null;
     }
     public static void ShowConform(string msg, System.Action<ConformEnum> callBack = null, bool isLocalized = true)
     {
@@ -226,8 +219,7 @@ public class UIMessage : MonoBehaviour
 
             MessageModel m = ConformQueue[0];
 
-            string Msg = m.msg;
-            ConformLabel.text = Msg;
+            ConformLabel.text = m.msg;
 
             UIPanelSwitcher.AlphaShow(Conform, 0f, null);
 
@@ -241,9 +233,7 @@ public class UIMessage : MonoBehaviour
     /// </summary>
     void ConformTweenerOnFinish()
     {
-        MessageModel m = ConformQueue[0];
         ConformQueue.RemoveAt(0);
-        m = null;
     }
     /// <summary>
     /// The callback fires immediately while the panel is still fading and is cleared so a second
@@ -279,7 +269,7 @@ public class UIMessage : MonoBehaviour
     }
     public static void HideProgressing()
     {
-        UIPanelSwitcher.AlphaHide(Instance.Progressing, (System.Action)null);
+        UIPanelSwitcher.AlphaHide(Instance.Progressing, null);
         Handheld.StopActivityIndicator();
     }
 }

@@ -14,11 +14,11 @@ public class UIMobileInput : UIInput
 
         if (isSelected)
         {
-            (label.panel .transform ).localPosition += new Vector3(0, 200, 0);
+            label.panel.transform.localPosition += new Vector3(0, 200, 0);
         }
         else
         {
-            (label.panel.transform).localPosition -= new Vector3(0, 200, 0);
+            label.panel.transform.localPosition -= new Vector3(0, 200, 0);
         }
     }
 

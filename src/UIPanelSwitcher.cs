@@ -61,7 +61,7 @@ public class UIPanelSwitcher
         // Each active panel gets its own tween, but only the first tweened panel gets the
         // callback, so onComplete runs once however many panels fade. Inactive panels are
         // skipped, and if none is active onComplete runs at once.
-        bool first = false;
+        bool callbackAdded = false;
         for (int i = froms.Length - 1; i >= 0; i--)
         {
             if (!froms[i].activeInHierarchy)
@@ -75,11 +75,11 @@ public class UIPanelSwitcher
 
             UITweener tween = TweenAlpha.Begin(froms[i], duration, 0);
             tween.delay = delay;
-            if (first)
+            if (callbackAdded)
             {
                 continue;
             }
-            first = true;
+            callbackAdded = true;
             EventDelegate.Add(tween.onFinished, () =>
             {
                 if (cam != null)
@@ -98,7 +98,7 @@ public class UIPanelSwitcher
                 }
             }, true);
         }
-        if (!first && onComplete != null)
+        if (!callbackAdded && onComplete != null)
         {
             onComplete();
         }
@@ -150,7 +150,7 @@ public class UIPanelSwitcher
         // Only the first tweened panel gets the completion callback, so onComplete runs once
         // however many panels slide out. If none is active, it runs at once and the camera is
         // never disabled.
-        bool first = false;
+        bool callbackAdded = false;
         for (int i = froms.Length - 1; i >= 0; i--)
         {
             if (!froms[i].activeInHierarchy)
@@ -161,12 +161,11 @@ public class UIPanelSwitcher
             {
                 cam.enabled = false;
             }
-            var go = froms[i];
-            UITweener tween = TweenPosition.Begin(go, duration, new Vector3(0, -VERTICLE, 0));
+            UITweener tween = TweenPosition.Begin(froms[i], duration, new Vector3(0, -VERTICLE, 0));
             tween.delay = delay;
-            if (!first)
+            if (!callbackAdded)
             {
-                first = true;
+                callbackAdded = true;
                 EventDelegate.Add(tween.onFinished, () =>
                 {
                     if (onComplete != null)
@@ -177,14 +176,14 @@ public class UIPanelSwitcher
                     {
                         cam.enabled = true;
                     }
-                    foreach (GameObject _go in froms)
+                    foreach (GameObject go in froms)
                     {
-                        _go.SetActive(false);
+                        go.SetActive(false);
                     }
                 }, true);
             }
         }
-        if (!first && onComplete != null)
+        if (!callbackAdded && onComplete != null)
         {
             onComplete();
         }

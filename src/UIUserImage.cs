@@ -72,7 +72,7 @@ public class UIUserImage : MonoBehaviour
             // On click, the stored index advances again instead, so clicks skip unavailable
             // pictures. Case 2 has no check, so this stops there.
             case 0:
-                if (FBImage.enabled == false)
+                if (!FBImage.enabled)
                 {
                     if (isClick)
                     {
@@ -85,7 +85,7 @@ public class UIUserImage : MonoBehaviour
                 DefImage.enabled = false;
                 break;
             case 1:
-                if (GCImage.enabled == false)
+                if (!GCImage.enabled)
                 {
                     if (isClick)
                     {

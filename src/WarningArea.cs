@@ -4,7 +4,7 @@ using System.Collections.Generic;
 [RequireComponent(typeof(Collider))]
 public class WarningArea : MonoBehaviour
 {
-    private const int frameCount = 10;
+    private const int checkIntervalFrames = 10;
 
     private WarningType currentType = WarningType.NoWarning;
     private bool enemyOn = false;
@@ -169,7 +169,7 @@ public class WarningArea : MonoBehaviour
 
     private bool isNeedHandle()
     {
-        return Time.frameCount % frameCount == 0;
+        return Time.frameCount % checkIntervalFrames == 0;
     }
 
 
