@@ -117,13 +117,13 @@ public class EnemyAIWithNavAgent : HumanoidEnemyDamageHandler, IEnemyAI, IBase {
 
         // DailyMap doubles both speed and acceleration, e.g. MoveSpeed 4 gives speed 8 and
         // acceleration 8.
-        int r = 1;
+        int speedFactor = 1;
         if (GameController.CurrentPlayingMap == GameMap.DailyMap) {
-            r = 2;
+            speedFactor = 2;
         }
-        mapMoveSpeed = MoveSpeed * r;
+        mapMoveSpeed = MoveSpeed * speedFactor;
         Agent.speed = mapMoveSpeed;
-        Agent.acceleration = MoveSpeed * r;
+        Agent.acceleration = MoveSpeed * speedFactor;
     }
 
     // Use this for initialization

@@ -28,7 +28,7 @@ public class FacebookLogin : MonoBehaviour
         set { FacebookInitialize.isInited = value; }
     }
 
-    System.Nullable<bool> isInited2
+    System.Nullable<bool> attemptResult
     {
         set
         {
@@ -74,7 +74,7 @@ public class FacebookLogin : MonoBehaviour
             // Clear both states before starting so that afterInitComplete and the permission
             // callback treat this as a live attempt.
             isInited = null;
-            isInited2 = null;
+            attemptResult = null;
 
             Debug.Log("Facebook enabled.");
 
@@ -91,7 +91,7 @@ public class FacebookLogin : MonoBehaviour
         {
             Debug.Log("Facebook disabled.");
 
-            Finish2();
+            FinishDisabled();
         }
     }
 
@@ -129,15 +129,15 @@ public class FacebookLogin : MonoBehaviour
 
     void Login()
     {
-        checkPermissions = 0;
+        permissionRetries = 0;
 
         if (FB.IsLoggedIn)
             onLoggedIn();
         else
-            login();
+            requestLogin();
     }
 
-    void login()
+    void requestLogin()
     {
         Debug.Log("FB.Login");
         FB.Login(string.Join(",", Permissions.ToArray()), onLogin);
@@ -180,17 +180,17 @@ public class FacebookLogin : MonoBehaviour
         FBExt.API("/me/permissions", HttpMethod.GET, onCheckPermissions, null);
     }
 
-    int CheckPermissions = 1;
-    int checkPermissions = 0;
+    int maxPermissionRetries = 1;
+    int permissionRetries = 0;
 
     void Finish(bool IsOK)
     {
-        isInited2 = IsOK;
+        attemptResult = IsOK;
 
         FacebookInitialize.Singleton.OnLoggedIn(IsOK);
     }
 
-    void Finish2()
+    void FinishDisabled()
     {
         // When the feature is disabled, the failure count is reset so it does not build up while
         // skipped.
@@ -235,7 +235,7 @@ public class FacebookLogin : MonoBehaviour
 
             Finish(true);
         }
-        else if (++checkPermissions <= CheckPermissions)
+        else if (++permissionRetries <= maxPermissionRetries)
             UIMessage.ShowAlert("FB-Permissions", () =>
             {
                 // Logging out first makes the next login request the permissions again instead of
@@ -244,7 +244,7 @@ public class FacebookLogin : MonoBehaviour
 
                 initTimer.Start();
 
-                login();
+                requestLogin();
             }, false);
         else
         {

@@ -127,11 +127,11 @@ public class FacebookScore : MonoBehaviour
         uiImage.enabled = uiImage.mainTexture;
 
         // The index is zero-based, so row 0 shows rank 1.
-        var queue = index + 1;
+        var rank = index + 1;
         var score = Extension.ToInt32(fbScore["value"]);
         var name = fbScore["name"].ToString();
 
-        uiRank.text = queue.ToString();
+        uiRank.text = rank.ToString();
         // A score of -1 means the friend has no score. It shows empty and the row offers an invite
         // instead.
         uiScore.text = score == -1 ? string.Empty : score.ToString();
@@ -146,14 +146,14 @@ public class FacebookScore : MonoBehaviour
         }
         else
         {
-            bool is_NoData = score == -1;
+            bool hasNoScore = score == -1;
 
-            New.SetActive(!is_NoData && !IsInited);
-            Item.SetActive(is_NoData || IsInited);
+            New.SetActive(!hasNoScore && !IsInited);
+            Item.SetActive(hasNoScore || IsInited);
 
-            btnInvite.SetActive(is_NoData);
+            btnInvite.SetActive(hasNoScore);
 
-            if (is_NoData)
+            if (hasNoScore)
             {
                 uiScore.transform.parent.gameObject.SetActive(false);
                 HideAllButtons();

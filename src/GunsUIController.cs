@@ -162,9 +162,9 @@ public class GunsUIController : MonoBehaviour {
 		
 		int index = 0;
 		items.ForEach(delegate(ItemModel item) {
-			GunUIItem GunUIItem = GenerateGunUIItemAt(index);
-			GunUIItem.Item = item;
-			GunUIItem.ShouldActive = true;
+			GunUIItem uiItem = GenerateGunUIItemAt(index);
+			uiItem.Item = item;
+			uiItem.ShouldActive = true;
 			index ++;
 	    });
 		FlagUnUsedCachedItems(index);
@@ -175,9 +175,9 @@ public class GunsUIController : MonoBehaviour {
 		
 		int index = 0;
 		tullets.ForEach(delegate(TulletModel item) {
-			GunUIItem GunUIItem = GenerateGunUIItemAt(index);
-			GunUIItem.Item = item;
-			GunUIItem.ShouldActive = true;
+			GunUIItem uiItem = GenerateGunUIItemAt(index);
+			uiItem.Item = item;
+			uiItem.ShouldActive = true;
 			index ++;
 	    });
 		FlagUnUsedCachedItems(index);
@@ -191,10 +191,10 @@ public class GunsUIController : MonoBehaviour {
 		// 900, 500, 100 appear as 100, 500, 900.
 		for (int i = guns.Count - 1; i >= 0; i--) {
 			if(guns[i].GunType == gunType){
-				GunUIItem GunUIItem = GenerateGunUIItemAt(index);
-				GunUIItem.Item = guns[i];
-				GunUIItem.ShouldActive = true;
-				if(refreshImmediately) GunUIItem.RefreshUI();
+				GunUIItem uiItem = GenerateGunUIItemAt(index);
+				uiItem.Item = guns[i];
+				uiItem.ShouldActive = true;
+				if(refreshImmediately) uiItem.RefreshUI();
 				index ++;
 			}
 			
@@ -287,8 +287,8 @@ public class GunsUIController : MonoBehaviour {
 	}
 
 	public void PurchaseWithCoins(BaseItemModel baseItem, AbstractUIItem uiItem){
-		UIMessage.ShowConform(string.Format(Localization.Get("PurchaseGunWithCoinsConfrom"), baseItem.Price, Localization.Get(baseItem.ID)), delegate(UIMessage.ConformEnum obj) {
-			if(obj ==  UIMessage.ConformEnum.OK){
+		UIMessage.ShowConform(string.Format(Localization.Get("PurchaseGunWithCoinsConfrom"), baseItem.Price, Localization.Get(baseItem.ID)), delegate(UIMessage.ConformEnum result) {
+			if(result == UIMessage.ConformEnum.OK){
 				// Cash is only deducted after the player confirms; a failed deduction leads to the
 				// store prompt.
 				bool succed = GameController.PlusOrMinusPlayerCash(-baseItem.Price);
@@ -321,8 +321,8 @@ public class GunsUIController : MonoBehaviour {
 	public void PurchaseWithDiamonds(GunModel gun, GunUIItem uiItem){
 		// The diamond price comes from the coin price, so both always follow the same Price.
 		int diamonds = GameController.ConverCashToDiamond(gun.Price);
-		UIMessage.ShowConform(string.Format(Localization.Get("PurchaseGunWithDiamonsConfrom"), diamonds, Localization.Get(gun.ID)), delegate(UIMessage.ConformEnum obj) {
-			if(obj ==  UIMessage.ConformEnum.OK){
+		UIMessage.ShowConform(string.Format(Localization.Get("PurchaseGunWithDiamonsConfrom"), diamonds, Localization.Get(gun.ID)), delegate(UIMessage.ConformEnum result) {
+			if(result == UIMessage.ConformEnum.OK){
 				bool succed = GameController.PlusOrMinusPlayerDiamond(-diamonds);
 				if(succed){
 					gun.IsPurchased = true;
@@ -343,8 +343,8 @@ public class GunsUIController : MonoBehaviour {
 	}
 
 	void EquipedNowAfterPurchase(){
-		UIMessage.ShowConform(string.Format(Localization.Get("EquipedNowAfterPurchase")), delegate(UIMessage.ConformEnum obj) {
-			if(obj == UIMessage.ConformEnum.OK){
+		UIMessage.ShowConform(string.Format(Localization.Get("EquipedNowAfterPurchase")), delegate(UIMessage.ConformEnum result) {
+			if(result == UIMessage.ConformEnum.OK){
 				EquipCurrentShowingGun();
 			}
 		});
@@ -400,8 +400,8 @@ public class GunsUIController : MonoBehaviour {
 	void UpgradeCurrentShowingGun(){
 		// The upgrade price is read before the level goes up, so the confirmed amount is the one
 		// charged.
-		UIMessage.ShowConform(string.Format(Localization.Get("UpgradeGunConfrom"), CurrentShowingGun.CurrentUpgradePrice, Localization.Get(CurrentShowingGun.ID)), delegate(UIMessage.ConformEnum obj) {
-			if(obj ==  UIMessage.ConformEnum.OK){
+		UIMessage.ShowConform(string.Format(Localization.Get("UpgradeGunConfrom"), CurrentShowingGun.CurrentUpgradePrice, Localization.Get(CurrentShowingGun.ID)), delegate(UIMessage.ConformEnum result) {
+			if(result == UIMessage.ConformEnum.OK){
 				bool succed = GameController.PlusOrMinusPlayerCash(-CurrentShowingGun.CurrentUpgradePrice);
 				
 				if(succed){
@@ -526,11 +526,10 @@ public class GunsUIController : MonoBehaviour {
 	}
 	
 	void DragViewPort(GameObject o, Vector2 delta){
-		float x = delta.x;
 		Vector3 rotEuler = currentShowingGunModelTran.localEulerAngles;
 		// Horizontal drag spins around Y; 10 px over a 0.02 s frame gives 10*0.02*30 = 6 degrees.
 		// A model must already be drawn.
-		rotEuler.y += x * Time.deltaTime * 30;
+		rotEuler.y += delta.x * Time.deltaTime * 30;
 		currentShowingGunModelTran.localEulerAngles = rotEuler;
 	}
 

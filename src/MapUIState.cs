@@ -6,7 +6,7 @@ public class MapUIState:UIState
     /// <summary>
     /// Set on first entry so the packs are capped only once per instance.
     /// </summary>
-    private bool sale = false;
+    private bool packsCapped = false;
 
     public override void update(float deltaTime)
     {
@@ -21,10 +21,10 @@ public class MapUIState:UIState
     public override void begin()
     {
         base.begin();
-        if (!sale)
+        if (!packsCapped)
         {
 
-            sale = true;
+            packsCapped = true;
             // A pending pack count above one is reduced to one; zero stays zero.
             if (SaleAddition.NewPack > 0)
             {

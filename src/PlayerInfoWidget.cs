@@ -85,11 +85,11 @@ public class PlayerInfoWidget : MonoBehaviour
     {
         // Speed 10 units per second, capped at 2 seconds by TweenLong; e.g. a change of 500 coins
         // would take 50 seconds, so it runs 2 seconds.
-        long f = tween ? 10 : 0;
+        long speedPerSecond = tween ? 10 : 0;
         if (Cash.activeInHierarchy)
-            TweenLong.Begin(Cash, f, (long)CurrentCash);
+            TweenLong.Begin(Cash, speedPerSecond, CurrentCash);
         if (Diamond.activeInHierarchy)
-            TweenLong.Begin(Diamond, f, (long)CurenmtDiamond);
+            TweenLong.Begin(Diamond, speedPerSecond, CurenmtDiamond);
     }
     /// <summary>
     /// Fills the experience bar for CurrentLevel and steps one level at a time toward the player's
@@ -99,32 +99,32 @@ public class PlayerInfoWidget : MonoBehaviour
     {
         if (Exp.activeInHierarchy)
         {
-            uint currentExp = GameController.LevelExp(CurrentLevel);
+            uint levelStartExp = GameController.LevelExp(CurrentLevel);
             uint nextLevelExp = GameController.LevelExp(CurrentLevel + 1);
 
-            float f = 0;
+            float progress = 0;
             uint showExp = 0;
             if (CurrentLevel == GameController.PlayerLevel)
             {
                 // Fraction of the way through the level, e.g. level start 100, next 300, exp 200
                 // gives 0.5. Assumes exp is within the level's range; unsigned subtraction would
                 // otherwise wrap.
-                f = (float)(CurrentExp - currentExp) / (nextLevelExp - currentExp);
+                progress = (float)(CurrentExp - levelStartExp) / (nextLevelExp - levelStartExp);
                 showExp = CurrentExp;
             }
             else if (CurrentLevel < GameController.PlayerLevel)
             {
-                f = 1;
+                progress = 1;
                 showExp = nextLevelExp;
             }
             else
             {
-                f = 0;
-                showExp = currentExp;
+                progress = 0;
+                showExp = levelStartExp;
             }
-            float tf = tween ? 1 : 0;
-            var tp = TweenProgress.Begin(Exp, tf, f);
-            TweenLong.Begin(ExpLabel, tf, (long)showExp, "{0}/" + nextLevelExp);
+            float duration = tween ? 1 : 0;
+            var tp = TweenProgress.Begin(Exp, duration, progress);
+            TweenLong.Begin(ExpLabel, duration, showExp, "{0}/" + nextLevelExp);
             // While below the player's level the bar fills to full, then the level goes up and the
             // bar restarts from 0; above it the bar empties and the level goes down.
             if (CurrentLevel < GameController.PlayerLevel)

@@ -42,16 +42,16 @@ public class TweenLong : UITweener {
 	public long value { get { return currentNum; }
 		set {
 			currentNum = value;
-            string f;
+            string text;
             if (!string.IsNullOrEmpty(numberFormat))
             {
-                f = string.Format(numberFormat, currentNum);
+                text = string.Format(numberFormat, currentNum);
             }
             else
             {
-                f = currentNum.ToString();
+                text = currentNum.ToString();
             }
-            Label.text = f;
+            Label.text = text;
 		} }
 	
 	override protected void OnUpdate(float factor, bool isFinished)
